@@ -1,0 +1,53 @@
+using UnityEngine;
+
+public class DogSharkWarning : MonoBehaviour {
+
+	private float time;
+	public float seaGullGap;
+	public float extraGap;
+	public int index, spawnType;
+	public EnemyScript enemyScript;
+	public GameObject currentEnemy;
+	private Camera cam;
+
+	void Start() {
+		cam = GameObject.FindWithTag ("MainCamera").GetComponent<Camera> ();
+	}
+
+	void Update() {
+
+		// The y values are swapped, so topRight really gives the lower-right corner and bottomLeft
+		// the upper-left; only their x values are used for width.
+		Vector3 topRightPosition = cam.ScreenToWorldPoint(new Vector3(cam.pixelWidth, 0, 0));
+		Vector3 bottomLeftPosition = cam.ScreenToWorldPoint(new Vector3(0, cam.pixelHeight, 0));
+		
+		float screenWorldRightX = topRightPosition[0];
+		float screenWorldLeftX = bottomLeftPosition[0];
+		float botY = bottomLeftPosition [1];
+		float screenWorldWidth = Mathf.Abs (screenWorldRightX - screenWorldLeftX);
+
+		float moveSpeed = 36f * Time.deltaTime;
+		transform.Translate(moveSpeed, 0f, 0f);
+
+		// Once the warning is 15% of a screen width past the right edge, it hands off to its enemy
+		// and destroys itself.
+		if (transform.position.x > screenWorldRightX + screenWorldWidth * 0.15f) {
+			// Assumes currentEnemy is at the front of its list. It is put back at the end so the
+			// list order stays in step with recycling.
+			enemyScript.enemies[spawnType].RemoveAt(0);
+
+			// The gap is drawn from seaGullGap±1 and tripled, for example 4 becomes 9..15.
+			float randSeaGullGap = Random.Range (seaGullGap - 1.0f, seaGullGap + 1.0f) * 3f;
+
+			currentEnemy.transform.position = new Vector3 (screenWorldRightX + index * randSeaGullGap + extraGap + screenWorldWidth / 2, -8, 0);
+			currentEnemy.transform.rotation = Quaternion.identity;
+			currentEnemy.transform.Rotate(0, 180, 0);
+			enemyScript.enemies[spawnType].Add(currentEnemy);
+			currentEnemy.SetActive (true);
+		
+			Destroy(gameObject);
+		}
+
+	}
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// GameCenter
+/// </summary>
+class LB_GameCenter : MonoBehaviour
+{
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class tutorialBackground : MonoBehaviour {
+
+
+	public GameObject oceanBack, oceanFront, platformMain , platformLeft, platformRight;
+	private float amplitute = 0.01f;
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void FixedUpdate () 
+	{
+		{
+			// Translate adds the sine value every step, so each object bobs with a velocity-like
+			// offset rather than around a fixed position. The ocean layers move at 0.3 of the
+			// platforms' amplitude.
+			float x = Mathf.Sin(Time.time*3)*amplitute;
+			platformMain.transform.Translate(0,x,0);
+			float x2 = Mathf.Sin(Time.time*2)*amplitute;
+			platformLeft.transform.Translate(0,x2,0);
+			float x3 = Mathf.Sin(Time.time*2.8f)*amplitute;
+			platformRight.transform.Translate(0,x3,0);
+			
+			
+			float x4 = Mathf.Sin(Time.time*1f)*amplitute*0.3f;
+			oceanBack.transform.Translate(0,x4,0);
+			float x5 = Mathf.Sin(Time.time*4.5f)*amplitute*0.3f;
+			oceanFront.transform.Translate(0,x5,0);
+		}
+	}
+}
