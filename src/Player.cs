@@ -925,7 +925,7 @@ public class Player : MonoBehaviour {
 	}
 	
 	int returnRequirements() {
-		if(GameObject.FindWithTag("GameController").GetComponent<GameStateScript>().endRequirement == GoalType.GoToEnd)
+		if(GameObject.FindWithTag("GameController").GetComponent<GameStateScript>().endRequirement == GoalType.GetToEnd)
 			return getDistanceTraveled();
 		else if(GameObject.FindWithTag("GameController").GetComponent<GameStateScript>().endRequirement == GoalType.CollectNumCoins)
 			return getCoinCount();
@@ -935,7 +935,7 @@ public class Player : MonoBehaviour {
 
 	string returnGoalTypeName()
 	{
-		if(GameObject.FindWithTag("GameController").GetComponent<GameStateScript>().endRequirement == GoalType.GoToEnd)
+		if(GameObject.FindWithTag("GameController").GetComponent<GameStateScript>().endRequirement == GoalType.GetToEnd)
 			return "Get To End";
 		else if(GameObject.FindWithTag("GameController").GetComponent<GameStateScript>().endRequirement == GoalType.CollectNumCoins)
 			return "Collect Coins";

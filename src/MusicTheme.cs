@@ -1,0 +1,7 @@
+/// <summary>
+/// Values index GameMusicScript.lvlClips.
+/// </summary>
+public enum MusicTheme
+{
+    Ocean
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public partial class TutorialPopUp
+{
+	/// <summary>
+	/// Turns a position given at the reference resolution (2048x1152) into the current screen's.
+	/// </summary>
+	void ConvertPosToScale(ref Vector3 pos)
+	{
+		pos.x *= GameStateScript.scale.x;
+		pos.y *= GameStateScript.scale.y;
+	}
+}
