@@ -79,21 +79,32 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.BeginFrame();
-            foreach (MonoBehaviour b in Ticking()) if (!b.started) { b.started = true; Message(b, "Start"); }
+            Tick(null);
             fixedAccumulator += Time.deltaTime;
             while (fixedAccumulator >= Step - 1e-6f)
             {
                 fixedAccumulator -= Step;
                 inFixedUpdate = true;
-                foreach (MonoBehaviour b in Ticking()) Message(b, "FixedUpdate");
+                Tick("FixedUpdate");
                 Physics.Simulate(Step);
                 inFixedUpdate = false;
             }
-            foreach (MonoBehaviour b in Ticking()) Message(b, "Update");
+            Tick("Update");
             RunRoutines();
             Animation.Advance(Time.deltaTime);
-            foreach (MonoBehaviour b in Ticking()) Message(b, "OnGUI");
+            Tick("OnGUI");
             EndFrame();
+        }
+
+        /// <summary>Sends the message to every live script, calling Start first for a script that has not started.</summary>
+        static void Tick(string message)
+        {
+            foreach (MonoBehaviour b in Ticking())
+            {
+                if (!b.Alive || !b.enabled || !b.gameObject.activeInHierarchy) continue;
+                if (!b.started) { b.started = true; Message(b, "Start"); }
+                if (message != null && b.Alive && b.enabled && b.gameObject.activeInHierarchy) Message(b, message);
+            }
         }
 
         static void EndFrame()

@@ -199,7 +199,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool enabledFlag = true;
+        internal bool enabledFlag = true;
         public bool enabled
         {
             get { return enabledFlag; }
@@ -225,6 +225,7 @@ namespace UnityEngine
         /// <summary>Script fields are copied as Unity's serializer would: public and [SerializeField] ones, arrays copied.</summary>
         internal override void CopyFrom(Component source)
         {
+            enabledFlag = ((Behaviour)source).enabledFlag;
             for (Type t = GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
