@@ -123,7 +123,7 @@ public class GameStateScript : MonoBehaviour, ILevelLoad {
 					switch(endRequirement) {
 					case GoalType.GetToEnd:
 						//Checking if the level is over
-						if(currentDistance < 0) {
+						if(currentDistance >= amount) {
 							//Call this once to end the level, and dont call it if isWinning is false
 							if(!Player.isWinning){
 								tempPlayerScript.StartEndOfLevel();

@@ -17,13 +17,14 @@ public class LevelTimer : MonoBehaviour, ILevelLoad
     void Update()
     {
         // Keeps subtracting while the value is zero or more, so it stops a little below zero;
-        // nothing here calls EndLevel.
+        // then EndLevel stops the timer, so it is called once.
         if (isTimerRunning && levelDuration >= 0)
         {
             levelDuration -= Time.deltaTime;
         }
-        else
+        else if (isTimerRunning)
         {   //Time has run out, end level as fail
+            EndLevel();
         }
     }
 
