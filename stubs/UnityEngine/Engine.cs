@@ -89,6 +89,7 @@ namespace UnityEngine
                 Physics.Simulate(Step);
                 inFixedUpdate = false;
             }
+            foreach (MonoBehaviour b in Ticking()) if (!b.started) { b.started = true; Message(b, "Start"); }   // activated this frame: Start before its first Update
             foreach (MonoBehaviour b in Ticking()) Message(b, "Update");
             RunRoutines();
             Animation.Advance(Time.deltaTime);
