@@ -161,9 +161,8 @@ public class LevelMapScript : MonoBehaviour {
 
         if(!ShopScript.shopOpen && !OptionsScript.isOptionsOpen){
 
-            // When neither panel is open this sets shopOpen, so from the next check on the else
-            // branch hides the map canvas.
-            ShopScript.shopOpen = true;
+            // When neither panel is open the map canvas is shown; otherwise it is hidden.
+            levelMapCanvas.SetActive(true);
         }
         else
         {
