@@ -223,6 +223,9 @@ namespace UnityEngine
     public static class GUI
     {
         static Vector2? click;
+        static readonly List<Texture> drawing = new List<Texture>();
+        /// <summary>The images GUI.Label drew in the last frame, so the host can read what was shown.</summary>
+        public static Texture[] shown = new Texture[0];
         public static GUISkin skin;
         public static Color color = Color.white;
         public static Color backgroundColor = Color.white;
@@ -230,9 +233,9 @@ namespace UnityEngine
 
         /// <summary>The host's side: a click at this point (GUI coordinates, top left 0,0) in the coming frame.</summary>
         public static void Click(float x, float y) { click = new Vector2(x, y); }
-        internal static void Reset() { click = null; }
+        internal static void Reset() { click = null; shown = drawing.ToArray(); drawing.Clear(); }
 
-        public static void Label(Rect position, Texture image) { }
+        public static void Label(Rect position, Texture image) { drawing.Add(image); }
         public static void Label(Rect position, string text) { }
         public static void DrawTexture(Rect position, Texture image) { }
         public static bool Button(Rect position, string text, GUIStyle style) => click.HasValue && position.Contains(click.Value);
