@@ -152,6 +152,12 @@ public static class Scenes
         map.levelStartSFX = Source(map.gameObject, "level start");
         map.popupCloseSFX = Source(map.gameObject, "popup close");
         map.optionsSFX = Source(map.gameObject, "options");
+        for (int i = 0; i < 6; i++)
+        {
+            layerSliceScript tile = Add<layerSliceScript>("Level Slice " + (i + 1), "Untagged", map.gameObject);
+            tile.level = i;
+            tile.sprite = Add<SpriteRenderer>("Slice Sprite", "Untagged", tile.gameObject).gameObject;
+        }
 
         ShopScript shop = Art(Add<ShopScript>("Shop"));
         shop.catArray = shopCat.GetComponent<TextureScript>().catArray;
@@ -420,8 +426,9 @@ public static class Scenes
 
     public static void Tutorial()
     {
-        LoadingBar bar = Add<LoadingBar>("Loading Bar");
-        bar.OrangeBar = Add<Slider>("Orange Bar", "Untagged", bar.gameObject);
+        Slider slider = Add<Slider>("Orange Bar");
+        LoadingBar bar = Add<LoadingBar>(slider.gameObject);
+        bar.OrangeBar = slider;
         bar.CurrentLevel = Text("Current Level", bar.gameObject);
         bar.NextLevel = Text("Next Level", bar.gameObject);
         bar.loadTime = 5;
