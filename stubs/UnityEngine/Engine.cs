@@ -79,7 +79,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.BeginFrame();
-            foreach (MonoBehaviour b in Ticking()) if (!b.started) { b.started = true; Message(b, "Start"); }
+            StartPending();
             fixedAccumulator += Time.deltaTime;
             while (fixedAccumulator >= Step - 1e-6f)
             {
@@ -89,12 +89,16 @@ namespace UnityEngine
                 Physics.Simulate(Step);
                 inFixedUpdate = false;
             }
+            StartPending();
             foreach (MonoBehaviour b in Ticking()) Message(b, "Update");
             RunRoutines();
             Animation.Advance(Time.deltaTime);
             foreach (MonoBehaviour b in Ticking()) Message(b, "OnGUI");
             EndFrame();
         }
+
+        /// <summary>Start runs before a script's first update, also for scripts added during this frame's FixedUpdate.</summary>
+        static void StartPending() { foreach (MonoBehaviour b in Ticking()) if (!b.started) { b.started = true; Message(b, "Start"); } }
 
         static void EndFrame()
         {
