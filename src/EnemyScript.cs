@@ -236,9 +236,7 @@ public class EnemyScript : MonoBehaviour, ILevelLoad {
 		for (int i = 0; i < EnemyTypes.Length; i++) {
 			int spawnIndex = (int)EnemyTypes[i];
 
-			// Indexes EnemyTypes by the hazard's value rather than by i, so a hazard value of at
-			// least EnemyTypes.Length throws.
-			if (EnemyTypes [spawnIndex] != HazardType.None) {
+			if (EnemyTypes [i] != HazardType.None) {
 				if(!hasSpawnedEnemy[spawnIndex]) { //Only generate enemies if you haven't already generated ones
 					hasSpawnedEnemy[spawnIndex] = true;
 
