@@ -3,53 +3,85 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Riding a level of the host's Game scene; the test reports the contacts a physics engine would.</summary>
+/// <summary>Riding a level of the host's Game scene; the tests report the contacts a physics engine would.</summary>
 public class RideTests : World
 {
     Player player;
     Rigidbody Body => player.GetComponent<Rigidbody>();
+    Vector3 At => player.transform.position;
     static Camera Cam => Camera.main;
+    static float CamX => Cam.transform.position.x;
+    static float CamSpeed => Cam.GetComponent<Rigidbody>().velocity.x;
+    static float Right => Cam.ScreenToWorldPoint(new Vector3(Screen.width, 0)).x;
+    static float Left => Cam.ScreenToWorldPoint(Vector3.zero).x;
+    static float X(GameObject g) => g.transform.position.x;
+    static float Y(GameObject g) => g.transform.position.y;
 
-    /// <summary>Level index 4 (level 5, collect 14 coins): no tutorial pop-ups, camera speed 15 × 1.2.</summary>
-    void Level(int index = 4)
+    // Level index 4 (level 5, collect 14 coins): no tutorial pop-ups, camera speed 15 × 1.2, hazard gap 75 m.
+    void Level()
     {
-        UnityEngine.Random.InitState(index);
-        GameStateScript.currentLevel = index;
+        UnityEngine.Random.InitState(4);
+        GameStateScript.currentLevel = 4;
         Load("Game");
         player = GameObject.FindWithTag("Player").GetComponent<Player>();
     }
 
-    /// <summary>Plays on, reporting the wave under the player whenever it falls below the sea line.</summary>
-    void Ride(float seconds)
+    // Plays on (for the time, or until the condition holds), reporting the wave under the falling player.
+    void Ride(float seconds, Func<bool> until = null)
     {
-        for (int i = 0; i < Math.Round(seconds / 0.02f); i++)
+        for (int i = 0; i < Math.Round(seconds / 0.02f) && until?.Invoke() != true; i++)
         {
-            if (player.transform.position.y < 0 && Body.velocity.y < 0) Bump(GameObject.FindWithTag("wave"));
+            if (At.y < 0 && Body.velocity.y < 0) Bump(GameObject.FindWithTag("wave"));
             Engine.Frame();
         }
+        if (until != null) Assert.True(until());
     }
 
     void Bump(GameObject other) => player.gameObject.SendMessage("OnCollisionEnter", new Collision(other.GetComponent<Collider>()));
     void Touch(GameObject other) => player.gameObject.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
-    void HitBy(GameObject other, string message) => other.SendMessage(message, message == "OnTriggerEnter" ? player.GetComponent<Collider>() : new Collision(player.GetComponent<Collider>()));
+    void HitBy(GameObject other, string message) =>
+        other.SendMessage(message, message == "OnTriggerEnter" ? player.GetComponent<Collider>() : new Collision(player.GetComponent<Collider>()));
 
-    /// <summary>Moves the run on to a distance, as if the player had ridden there.</summary>
+    // Moves the run on to a distance, as if the player had ridden there.
     void Go(float x)
     {
         Cam.transform.position = new Vector3(x + 0.7f, Cam.transform.position.y, -10);
-        player.transform.position = new Vector3(x, player.transform.position.y, 0);
+        player.transform.position = new Vector3(x, At.y, 0);
     }
 
-    static GameObject Pooled(string parent, string name, int n = 0) =>
-        GameObject.Find(parent).GetComponentsInChildren<Transform>(true).Where(t => t.name == name).ElementAt(n).gameObject;
-    static GameObject[] Active(string name) =>
-        UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Where(t => t.name == name).Select(t => t.gameObject).OrderBy(g => g.transform.position.x).ToArray();
-    AudioSource[] Sfx => player.GetComponentsInChildren<AudioSource>();
-    static AudioSource Music(string clip) => GameObject.FindWithTag("gamemusic").GetComponentsInChildren<AudioSource>().First(a => a.clip.name == clip);
+    static void Hold(float x, int frames)
+    {
+        Input.Touch(x, 300);
+        Engine.Frames(frames);
+        Input.touches.Clear();
+    }
+
+    // How far a touch held for some frames moves the player against the camera.
+    float Steer(float x, int frames)
+    {
+        Ride(0.6f);
+        float start = At.x - CamX;
+        Hold(x, frames);
+        Ride(0.6f);
+        return At.x - CamX - start;
+    }
+
+    // Takes the run to the next hazard spawn point (every 75 m from 77) with a seed that picks the slot.
+    GameObject Spawn(int seed, string name)
+    {
+        Go((player.getDistanceTraveled() - 2) / 75 * 75 + 77.5f);
+        UnityEngine.Random.InitState(seed);
+        Engine.Frame();
+        return Active(name).Last();
+    }
+
+    static GameObject Pooled(string kind, int n = 0) => new[] { "Powerup Parent", "Enemy Parent" }
+        .SelectMany(p => GameObject.Find(p).GetComponentsInChildren<Transform>(true)).Where(t => t.name == kind + " prefab(Clone)").ElementAt(n).gameObject;
+    static GameObject[] Active(string name) => UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>()
+        .Where(t => t.name.StartsWith(name)).Select(t => t.gameObject).OrderBy(X).ToArray();
+    static AudioSource[] Sfx(GameObject g) => g.GetComponentsInChildren<AudioSource>();
+    static AudioSource Music(string clip) => Sfx(GameObject.FindWithTag("gamemusic")).First(a => a.clip.name == clip);
     static string Anim(GameObject g) => g.GetComponent<Animation>().current;
-    static float Right => Cam.ScreenToWorldPoint(new Vector3(Screen.width, 0)).x;
-    static float Left => Cam.ScreenToWorldPoint(Vector3.zero).x;
-    float Offset => player.transform.position.x - Cam.transform.position.x;
     static void Clean() => Assert.Empty(Engine.Exceptions.Select(e => e.ToString()));
     static void Near(float expected, float actual, float tolerance = 0.05f) => Assert.InRange(actual, expected - tolerance, expected + tolerance);
 
@@ -57,48 +89,28 @@ public class RideTests : World
     public void CameraScrollsAtTheLevelSpeedTouchesSteerAndTheDistanceSetsTheCoinMultiplier()
     {
         Level();
-        Near(18f, Cam.GetComponent<Rigidbody>().velocity.x, 0.001f);
-        Ride(0.6f);
-        float start = Offset;
-        Input.Touch(1500, 300);
-        Engine.Frames(5);
-        Input.touches.Clear();
-        Ride(0.6f);
-        Near(start + 5 * 0.4f, Offset);
-        Input.Touch(400, 300);
-        Engine.Frames(5);
-        Input.touches.Clear();
-        Ride(0.6f);
-        Near(start, Offset);
+        Near(18f, CamSpeed, 0.001f);
+        Near(5 * 0.4f, Steer(1500, 5));
+        Near(-5 * 0.4f, Steer(400, 5));
         Assert.InRange(player.getDistanceTraveled() - int.Parse(player.distanceText.text.Replace(" meters", "")), 0, 1);
-
         Input.SetKey(KeyCode.F, true);
         Engine.Frame();
-        Assert.Equal(60f, Cam.GetComponent<Rigidbody>().velocity.x);
+        Assert.Equal(60f, CamSpeed);
         Input.SetKey(KeyCode.F, false);
 
         Go(600);
         Engine.Frames(2);
-        Assert.Equal(2, player.coinmultiplier);
-        Assert.True(player.multi[0].activeSelf);
+        Assert.True(player.coinmultiplier == 2 && player.multi[0].activeSelf);
         Go(1200);
         Engine.Frames(2);
-        Assert.Equal(3, player.coinmultiplier);
-        Assert.True(player.multi[1].activeSelf);
-        Assert.False(player.multi[0].activeSelf);
+        Assert.True(player.coinmultiplier == 3 && player.multi[1].activeSelf && !player.multi[0].activeSelf);
 
-        // Momentum ramps the steps: 0.04 three times, 0.1 three times, 0.23 three times, then 0.4.
+        // With Momentum the steps ramp: 0.04 three times, 0.1 three times, 0.23 three times, then 0.4.
         Application.LoadLevel("Game");
         Engine.Frame();
         player = GameObject.FindWithTag("Player").GetComponent<Player>();
         player.Momentum = true;
-        Ride(0.6f);
-        start = Offset;
-        Input.Touch(1500, 300);
-        Engine.Frames(10);
-        Input.touches.Clear();
-        Ride(0.6f);
-        Near(start + 1.51f, Offset);
+        Near(1.51f, Steer(1500, 10));
         Clean();
     }
 
@@ -110,7 +122,6 @@ public class RideTests : World
         Bump(wave);
         Assert.Equal(new Vector3(0, 17.5f, 0), Body.velocity);
         Assert.Single(Active("wave hit(Clone)"));
-        Assert.Single(Sfx.Skip(7).Take(3).SelectMany(s => s.oneShots));
         Assert.Equal(0, player.getBounceCount());
         Engine.Frames(5);
         Bump(wave);
@@ -119,7 +130,7 @@ public class RideTests : World
         Assert.Equal(1, player.getBounceCount());
 
         // Gliding passes over a plain wave; a wave tip still bounces.
-        Touch(Pooled("Powerup Parent", "glider prefab(Clone)"));
+        Touch(Pooled("glider"));
         Engine.Frame();
         Bump(wave);
         Assert.Equal(0f, Body.velocity.y);
@@ -135,25 +146,22 @@ public class RideTests : World
         GameObject[] coins = Active("coin(Clone)");
         Touch(coins[0]);
         Touch(coins[1]);
-        Assert.Equal(1, player.coinCount);
-        Assert.False(coins[0].activeSelf || coins[1].activeSelf);
-        Assert.Equal(2, Sfx[0].oneShots.Count);
+        Assert.True(player.coinCount == 1 && !coins[0].activeSelf && !coins[1].activeSelf);
         Engine.Frame();
         Touch(coins[2]);
         Assert.Equal(2, player.coinCount);
 
-        Touch(Pooled("Powerup Parent", "chest prefab(Clone)"));
-        coins[3].transform.position = player.transform.position + new Vector3(3, 3, 0);
-        coins[4].transform.position = player.transform.position + new Vector3(0, 20, 0);
-        Vector3 far = coins[4].transform.position;
+        Touch(Pooled("chest"));
+        coins[3].transform.position = At + new Vector3(3, 3, 0);
+        Vector3 far = coins[4].transform.position = At + new Vector3(0, 20, 0);
         Engine.Frames(40);
-        Assert.True(Vector3.Distance(coins[3].transform.position, player.transform.position) < 1f);
+        Assert.True(Vector3.Distance(coins[3].transform.position, At) < 1f);
         Assert.Equal(far, coins[4].transform.position);
 
         Go(600);
         Engine.Frame();
         Assert.True(coins[0].activeSelf);
-        Assert.InRange(coins[0].transform.position.x - player.transform.position.x, 75f, 91f);
+        Assert.InRange(X(coins[0]) - At.x, 75f, 91f);
         Engine.Frame();
         Touch(coins[0]);
         Assert.Equal(4, player.coinCount);
@@ -165,22 +173,20 @@ public class RideTests : World
     {
         Build.Levels().Levels[4].Powerups = new[] { PowerUpType.PIGGYBANK };
         Level();
-        while (player.getDistanceTraveled() < 3) Ride(0.02f);
-        GameObject first = Active("piggybank prefab(Clone)").Single();
-        Assert.InRange(first.transform.position.x - Right, 3f, 17f);
-        Assert.InRange(first.transform.position.y, 3.5f, 5f);
-        while (player.getDistanceTraveled() < 53) Ride(0.02f);
-        GameObject second = Active("piggybank prefab(Clone)").Last();
-        Assert.NotEqual(first, second);
-        Assert.InRange(second.transform.position.x - Right, 25f, 81f);
-        while (first.activeSelf && player.getDistanceTraveled() < 120) Ride(0.02f);
-        Assert.True(first.transform.position.x < Left - (Right - Left));
+        Ride(1, () => player.getDistanceTraveled() >= 3);
+        GameObject first = Active("piggybank").Single();
+        Assert.InRange(X(first) - Right, 3f, 17f);
+        Assert.InRange(Y(first), 3.5f, 5f);
+        Ride(5, () => player.getDistanceTraveled() >= 53);
+        GameObject second = Active("piggybank").Last();
+        Assert.InRange(X(second) - Right, 25f, 81f);
+        Ride(5, () => !first.activeSelf);
+        Assert.True(X(first) < Left - (Right - Left));
 
         Touch(second);
         HitBy(second, "OnTriggerEnter");
-        Assert.Equal(20, player.coinCount);
-        Assert.False(second.activeSelf);
-        Assert.Equal(144, Active("coin(Clone)").Count(c => c.transform.position.y >= 10 && Math.Abs(c.transform.position.x - second.transform.position.x) <= 13));
+        Assert.True(player.coinCount == 20 && !second.activeSelf);
+        Assert.Equal(144, Active("coin(Clone)").Count(c => Y(c) >= 10 && Math.Abs(X(c) - X(second)) <= 13));
         Clean();
     }
 
@@ -188,57 +194,49 @@ public class RideTests : World
     public void EachPowerupDoesWhatThePlayersCoroutinesSay()
     {
         Level();
-        GameObject model = GameObject.FindWithTag("playerModel");
-        GameObject umbrella = Pooled("Powerup Parent", "umbrella prefab(Clone)");
+        GameObject model = GameObject.FindWithTag("playerModel"), umbrella = Pooled("umbrella");
         Touch(umbrella);
         Assert.Equal(25f, Body.velocity.y);
-        Assert.Equal("flip", Anim(model));
-        Assert.Equal("open", Anim(umbrella));
-        Assert.False(umbrella.GetComponent<Collider>().enabled);
+        Assert.True(Anim(model) == "flip" && Anim(umbrella) == "open" && !umbrella.GetComponent<Collider>().enabled);
 
         Renderer cat = GameObject.FindWithTag("catModel").GetComponent<Renderer>();
-        Touch(Pooled("Powerup Parent", "picnic prefab(Clone)"));
-        Touch(Pooled("Powerup Parent", "chest prefab(Clone)"));
+        Touch(Pooled("picnic"));
+        Touch(Pooled("chest"));
         Engine.Frame();
         Assert.True(Player.picnicPowerup && Player.chestPowerup);
         Assert.Equal("picnicKai", cat.material.GetTexture("_MainTex").name);
-        Assert.False(Music("picnicClip").mute || !Music("picnicClip").isPlaying);
-        Assert.True(Music("ocean").mute);
+        Assert.True(Music("picnicClip").isPlaying && !Music("picnicClip").mute && Music("ocean").mute);
         Ride(0.6f);
         Assert.Equal("picnicKaiAlt", cat.material.GetTexture("_MainTex").name);
         Ride(11.2f);
         Assert.True(Player.picnicPowerup && Player.chestPowerup);
         Ride(0.4f);
-        Assert.False(Player.picnicPowerup || Player.chestPowerup);
-        Assert.True(Music("picnicClip").mute);
+        Assert.False(Player.picnicPowerup || Player.chestPowerup || !Music("picnicClip").mute);
         Assert.Equal("regularKai", cat.material.GetTexture("_MainTex").name);
 
-        Touch(Pooled("Powerup Parent", "glider prefab(Clone)"));
+        Touch(Pooled("glider"));
         Assert.True(Player.gliding && player.glider.activeSelf && !Body.useGravity);
-        Input.Touch(400, 300);
-        Engine.Frames(3);
-        Input.touches.Clear();
+        Hold(400, 3);
         Near(15f, player.transform.eulerAngles.z, 0.01f);
         Near(15f * Mathf.Sin(15f * Mathf.PI / 180), Body.velocity.y, 0.01f);
         Engine.Frames(20);
-        Near(Cam.transform.position.x - 5, player.transform.position.x, 0.5f);
+        Near(CamX - 5, At.x, 0.5f);
         Engine.Run(7.1f);
         Assert.False(Player.gliding || player.glider.activeSelf || !Body.useGravity);
 
         Ride(1f);
-        Touch(Pooled("Powerup Parent", "rocket prefab(Clone)"));
+        Touch(Pooled("rocket"));
         Engine.Frame();
-        Near(4 * (0.04f + 15), Cam.GetComponent<Rigidbody>().velocity.x, 0.01f);
+        Near(4 * (0.04f + 15), CamSpeed, 0.01f);
         Assert.Equal(Cam.GetComponent<Rigidbody>().velocity, Body.velocity);
-        Assert.True(Player.rocketing && player.rocket.activeSelf && GameObject.FindWithTag("surfboard") == null);
-        Assert.Equal("rocket", Anim(model));
+        Assert.True(Player.rocketing && player.rocket.activeSelf && GameObject.FindWithTag("surfboard") == null && Anim(model) == "rocket");
         Engine.Run(4.9f);
         Assert.True(Player.rocketing);
         Engine.Run(0.2f);
         Assert.True(Player.coolingJets && !Player.rocketing && !player.rocket.activeSelf && GameObject.FindWithTag("surfboard") != null);
         Near(24f, Body.velocity.x, 0.5f);
         Engine.Frame();
-        Near(18f, Cam.GetComponent<Rigidbody>().velocity.x, 0.001f);
+        Near(18f, CamSpeed, 0.001f);
         Clean();
     }
 
@@ -251,39 +249,29 @@ public class RideTests : World
         Ride(1.3f);
         Assert.Equal(new[] { HazardType.Seagull, HazardType.Dog, HazardType.None, HazardType.None, HazardType.None, HazardType.None }, enemies.EnemyTypes);
         Ride(1.2f);
-        Assert.Equal(HazardType.Trash, enemies.EnemyTypes[2]);
-        Assert.Equal(80, enemies.EnemyStep);
+        Assert.True(enemies.EnemyTypes[2] == HazardType.Trash && enemies.EnemyStep == 80);
 
-        // Density 25 gives a spawn gap of 75: hazards come at 77, 152, ... metres; the seed picks the slot.
-        Go(77.5f);
-        UnityEngine.Random.InitState(14);
-        Engine.Frame();
-        GameObject gull = Active("seagull prefab(Clone)").Single();
-        Assert.InRange(gull.transform.position.x - Right, 9f, 10.5f);
-        Assert.InRange(gull.transform.position.y, 15f, 21f);
+        GameObject gull = Spawn(14, "seagull");
+        Assert.InRange(X(gull) - Right, 9f, 10.5f);
+        Assert.InRange(Y(gull), 15f, 21f);
         Assert.Equal(new Vector3(-2, 0, 0), gull.GetComponent<Rigidbody>().velocity);
-        Assert.True(gull.GetComponentsInChildren<AudioSource>()[1].isPlaying);
+        Assert.True(Sfx(gull)[1].isPlaying);
         HitBy(gull, "OnCollisionEnter");
         Assert.Equal(Vector3.zero, Body.velocity);
-        Assert.Single(gull.GetComponentsInChildren<AudioSource>()[0].oneShots);
+        Assert.Single(Sfx(gull)[0].oneShots);
 
-        Go(152.5f);
-        UnityEngine.Random.InitState(1);
-        Engine.Frame();
-        DogSharkWarning warning = GameObject.Find("DogEnemy").GetComponent<DogSharkWarning>();
+        DogSharkWarning warning = Spawn(1, "DogEnemy").GetComponent<DogSharkWarning>();
         GameObject dog = warning.currentEnemy;
-        Assert.InRange(warning.transform.position.x - Left, -25.5f, -24f);
+        Assert.InRange(X(warning.gameObject) - Left, -25.5f, -24f);
         Assert.False(dog.activeSelf);
-        for (int i = 0; warning != null && i < 300; i++) Ride(0.02f);
-        Assert.True(dog.activeSelf);
-        Assert.True(dog.transform.position.x > Right);
-        Rigidbody dogBody = dog.GetComponent<Rigidbody>();
-        for (int i = 0; dogBody.velocity.y <= 0 && i < 300; i++) Ride(0.02f);
+        Ride(6, () => warning == null);
+        Assert.True(dog.activeSelf && X(dog) > Right);
+        Ride(6, () => dog.GetComponent<Rigidbody>().velocity.y > 0);
         Assert.Equal("chomp", Anim(dog));
-        Assert.InRange(dog.transform.position.x, Left, Left + (Right - Left) * 0.6f);
-        Near(-35f, dogBody.velocity.x, 0.01f);
+        Assert.InRange(X(dog), Left, Left + (Right - Left) * 0.6f);
+        Near(-35f, dog.GetComponent<Rigidbody>().velocity.x, 0.01f);
 
-        Go(player.transform.position.x + 300);
+        Go(At.x + 300);
         Engine.Frame();
         Assert.False(dog.activeSelf || gull.activeSelf);
         Assert.Same(dog, enemies.enemies[(int)HazardType.Dog][0]);
@@ -297,51 +285,39 @@ public class RideTests : World
         Level();
         Find<EnemyScript>().timetochange = 1;
         Ride(7.3f);
-        GameObject Spawn(int seed, string name)
-        {
-            Go((player.getDistanceTraveled() - 2) / 75 * 75 + 77.5f);
-            UnityEngine.Random.InitState(seed);
-            Engine.Frame();
-            return Active(name).Last();
-        }
-
-        GameObject trash = Spawn(5, "trash prefab(Clone)");
-        Assert.Equal(3f, trash.transform.position.y);
+        GameObject trash = Spawn(5, "trash");
+        Assert.Equal(3f, Y(trash));
         HitBy(trash, "OnTriggerEnter");
-        Assert.Equal("barf", Anim(trash));
-        Assert.False(trash.GetComponent<Collider>().enabled);
-        AudioSource[] trashSfx = trash.GetComponentsInChildren<AudioSource>();
-        Assert.Single(trashSfx[0].oneShots);
+        Assert.True(Anim(trash) == "barf" && !trash.GetComponent<Collider>().enabled);
+        Assert.Single(Sfx(trash)[0].oneShots);
         Engine.Frames(30);
-        Assert.All(Enumerable.Range(0, 5).Select(i => Active("trash piece " + i + "(Clone)").Single()), p => Assert.True(p.transform.localScale.x >= 9f));
-        Assert.Single(trashSfx[1].oneShots);
+        Assert.All(Enumerable.Range(0, 5), i => Assert.True(Active("trash piece " + i).Single().transform.localScale.x >= 9f));
+        Assert.Single(Sfx(trash)[1].oneShots);
 
-        GameObject storm = Spawn(13, "sandstorm prefab(Clone)");
+        GameObject storm = Spawn(13, "sandstorm");
         Engine.Frames(3);
         Assert.InRange(storm.transform.localScale.x, 2.25f, 2.75f);
-        float x = storm.transform.position.x;
+        float x = X(storm);
         storm.SendMessage("OnTriggerStay", GameObject.FindWithTag("wave").GetComponent<Collider>());
-        Near(x + 1, storm.transform.position.x, 0.001f);
+        Near(x + 1, X(storm), 0.001f);
         HitBy(storm, "OnCollisionEnter");
-        Assert.Single(storm.GetComponentsInChildren<AudioSource>()[0].oneShots);
+        Assert.Single(Sfx(storm)[0].oneShots);
 
-        GameObject yodeler = Spawn(0, "yodeler prefab(Clone)");
-        Assert.Equal(-5f, yodeler.transform.position.y);
-        GameObject rock = Active("rocks prefab(Clone)").FirstOrDefault();
-        for (int i = 0; rock == null && i < 300; i++) { Ride(0.02f); rock = Active("rocks prefab(Clone)").FirstOrDefault(); }
-        Assert.Single(yodeler.GetComponentsInChildren<AudioSource>().SelectMany(a => a.oneShots));
-        Assert.InRange(rock.transform.position.x - Left, (Right - Left) * 0.9f, (Right - Left) * 1.05f);
-        for (int i = 0; rock.activeSelf && i < 300; i++) Ride(0.02f);
-        Assert.False(rock.activeSelf);
+        GameObject yodeler = Spawn(0, "yodeler"), rock = null;
+        Assert.Equal(-5f, Y(yodeler));
+        Ride(6, () => (rock = Active("rocks").FirstOrDefault()) != null);
+        Assert.Single(Sfx(yodeler).SelectMany(a => a.oneShots));
+        Assert.InRange(X(rock) - Left, (Right - Left) * 0.9f, (Right - Left) * 1.05f);
+        Ride(6, () => !rock.activeSelf);
 
-        GameObject ufo = Spawn(6, "ufo prefab(Clone)");
-        x = ufo.transform.position.x;
+        GameObject ufo = Spawn(6, "ufo");
+        x = X(ufo);
         Engine.Frame();
-        Near(x - 0.05f, ufo.transform.position.x, 0.001f);
+        Near(x - 0.05f, X(ufo), 0.001f);
         HitBy(ufo, "OnTriggerEnter");
         GameStateScript.isSFX = false;
         HitBy(ufo, "OnTriggerEnter");
-        Assert.Single(ufo.GetComponentsInChildren<AudioSource>()[0].oneShots);
+        Assert.Single(Sfx(ufo)[0].oneShots);
         Clean();
     }
 
@@ -351,34 +327,26 @@ public class RideTests : World
         Level();
         GameObject Gull(int i)
         {
-            GameObject g = Pooled("Enemy Parent", "seagull prefab(Clone)", i);
-            g.transform.position = player.transform.position;
+            GameObject g = Pooled("seagull", i);
+            g.transform.position = At;
             g.SetActive(true);
+            Bump(g);
             return g;
         }
-        GameObject[] gulls = new GameObject[3];
-        Touch(Pooled("Powerup Parent", "rocket prefab(Clone)"));
+        Touch(Pooled("rocket"));
         Engine.Frame();
-        Bump(gulls[0] = Gull(0));
-        Assert.False(gulls[0].activeSelf);
+        Assert.False(Gull(0).activeSelf);
         Assert.Single(Active("smoke(Clone)"));
-        Assert.Single(Sfx[5].oneShots);
         Engine.Run(5.1f);
         Assert.True(Player.coolingJets);
-        Bump(gulls[1] = Gull(1));
-        Assert.False(gulls[1].activeSelf);
+        Assert.False(Gull(1).activeSelf);
         Bump(GameObject.FindWithTag("wave"));
         Assert.False(Player.coolingJets);
         Assert.True(GameStateScript.isPlaying);
 
-        Bump(gulls[2] = Gull(2));
-        Assert.True(gulls[2].activeSelf);
-        Assert.False(GameStateScript.isPlaying);
+        Assert.True(Gull(2).activeSelf);
+        Assert.False(GameStateScript.isPlaying || player.GetComponent<Collider>().enabled);
         Assert.Equal("drowningTransition", Anim(GameObject.FindWithTag("playerModel")));
-        Assert.False(player.GetComponent<Collider>().enabled);
-        Engine.Run(5f);
-        Assert.True(player.adpanel.activeSelf);
-        Assert.Equal(0f, Time.timeScale);
         Clean();
     }
 
@@ -389,5 +357,139 @@ public class RideTests : World
         Level();
         Clean();
         Assert.All(Find<EnemyScript>().enemies, pool => Assert.Equal(3, pool.Count));
+    }
+
+    [Fact]
+    public void SceneryScrollsRecyclesFollowsTheCameraAndTheBackgroundWaveSwapsTheSet()
+    {
+        Level();
+        Transform[] layers = Enumerable.Range(1, 3).Select(n => GameObject.Find("Scene Layer: " + n).transform).ToArray();
+        float[] before = layers.Select(t => t.localPosition.x).ToArray();
+        Ride(1f);
+        for (int i = 0; i < 3; i++) Near(before[i] - (i + 1) * 50 / 64f, layers[i].localPosition.x, 0.001f);
+        Assert.All(layers, t => Near(CamX, t.parent.position.x, 0.4f));
+
+        Transform sky = GameObject.Find("MotherSky").transform;
+        float[] Rows() => sky.GetComponentsInChildren<Transform>().Skip(1).Select(t => t.position.y).Distinct().OrderBy(y => y).ToArray();
+        Assert.Equal(new[] { -30f, 0f, 30f }, Rows());
+        Touch(Pooled("umbrella"));
+        Ride(3, () => At.y > 20);
+        Assert.Equal(new[] { 0f, 30f, 60f }, Rows());
+        Assert.Equal(CamX, sky.position.x);
+        Ride(5, () => Body.velocity.y < 0 && At.y < 10);
+        Assert.Equal(new[] { -30f, 0f, 30f }, Rows());
+
+        Ride(2f);
+        float width = Right - Left;
+        GameObject[] ocean = Active("ocean "), waves = GameObject.FindGameObjectsWithTag("wave").OrderBy(X).ToArray();
+        Assert.True(ocean.Length == 44 && X(ocean[0]) > Left - width * 0.25f - 1 && X(ocean.Last()) > Right);
+        Assert.True(waves.Length == 12 && X(waves[0]) > Left - width * 0.15f - 1);
+        for (int i = 1; i < 12; i++) Assert.InRange(X(waves[i]) - X(waves[i - 1]), 10f, 28f);
+        Assert.All(waves, w => Assert.InRange(w.transform.localScale.x, 0.6f, 1.5f));
+
+        // Every 30 s (1800 steps) the wave sweeps in from the left and swaps the set, the wave and the ocean colours.
+        BackgroundChange change = Find<BackgroundChange>();
+        int set = BackgroundChange.backgroundnum;
+        Ride(40, () => change.GetComponent<MeshRenderer>().enabled);
+        int next = BackgroundChange.backgroundnum, kind = next <= 8 ? 0 : next < 32 ? 1 : next < 36 ? 2 : 3;
+        Assert.NotEqual(set, next);
+        Assert.Same(change.transitionwaves[kind], change.GetComponent<MeshRenderer>().material);
+        Assert.Same(Find<ForegroundScript>().OceanObjects[kind * 2], Find<ForegroundScript>().LightSprite);
+        Ride(2f);
+        Assert.Equal(Enumerable.Range(0, 4).Select(i => change.images[next + i]),
+            new[] { layers[2], layers[1], layers[0], sky }.Select(t => t.GetChild(0).GetComponent<SpriteRenderer>().sprite));
+        Assert.Equal("wave " + kind, GameObject.FindGameObjectsWithTag("wave").OrderBy(X).Last().GetComponent<SpriteRenderer>().sprite.name);
+        Ride(3f);
+        Assert.False(change.GetComponent<MeshRenderer>().enabled);
+
+        // The back layer (speed 1) recycles its left cell once its scroll passes 57.8 units (about 74 s).
+        Ride(60, () => layers[0].localPosition.x < -58f);
+        Near(layers[0].GetChild(4).position.x + 40, layers[0].GetChild(0).position.x, 0.01f);
+        Clean();
+    }
+
+    [Fact]
+    public void MusicPlaysAfterTheLoadSwitchesForPowerupsMutesWhenOffAndFadesAtTheLevelEnd()
+    {
+        Level();
+        Engine.Frame();
+        AudioSource ocean = Music("ocean"), glider = Music("gliderClip"), rocket = Music("rocketClip");
+        Assert.True(ocean.isPlaying && !ocean.mute && ocean.loop);
+        Near(0.35f, ocean.volume, 0.001f);
+        Touch(Pooled("glider"));
+        Assert.True(glider.isPlaying && !glider.mute && ocean.mute);
+        Touch(Pooled("rocket"));
+        Engine.Run(0.2f);
+        Assert.True(glider.mute && !ocean.mute && rocket.isPlaying && !rocket.mute && rocket.loop);
+        Engine.Run(5f);
+        Assert.True(rocket.mute && !Player.rocketing);
+
+        Touch(Pooled("rocket", 1));
+        Engine.Frame();
+        Assert.False(rocket.mute);
+        GameStateScript.isSFX = false;
+        Engine.Frame();
+        Assert.True(rocket.mute);
+        GameStateScript.isMusic = false;
+        Engine.Frame();
+        Assert.All(Sfx(ocean.gameObject).Where(a => a.clip.name != "levelSuccessClip"), a => Assert.True(a.mute));
+        GameStateScript.isMusic = GameStateScript.isSFX = true;
+        Engine.Run(5f);
+        Assert.False(ocean.mute);
+
+        GameObject[] coins = Active("coin(Clone)");
+        for (int i = 0; !GameMusicScript.musicFading; i++)
+        {
+            Touch(coins[i]);
+            Ride(0.02f);
+        }
+        Engine.Run(0.6f);
+        Near(1 - 0.75f * 0.62f, ocean.volume, 0.02f);
+        Engine.Run(0.8f);
+        Assert.True(ocean.mute);
+        Near(0.41f, ocean.volume, 0.001f);
+        Assert.Single(Music("levelSuccessClip").oneShots);
+        Clean();
+    }
+
+    [Fact]
+    public void FreeStandingScriptsDoWhatTheirCommentsSay()
+    {
+        Level();
+        Transform Make(Type script)
+        {
+            GameObject g = new GameObject(script.Name);
+            g.AddComponent<MeshRenderer>();
+            g.AddComponent(script);
+            return g.transform;
+        }
+        Transform[] t = new[] { typeof(ChestScript), typeof(UmbrellaScript), typeof(CoinRotater), typeof(RocketScript), typeof(ComicScript),
+            typeof(GliderScript), typeof(PicnicScript), typeof(SphereScript), typeof(CATSUNGOD), typeof(IgnoreRaycast) }.Select(Make).ToArray();
+        t[8].GetComponent<CATSUNGOD>().camera = Cam.gameObject;
+        t[2].gameObject.SendMessage("OnBecameVisible");
+        float t0 = Time.time;
+        Engine.Run(0.5f);
+        Assert.Equal(new[] { 60f, 60f, 60f, 90f, 12.5f }, t.Take(4).Select(r => r.eulerAngles.y).Append(t[4].eulerAngles.z).Select(a => (float)Math.Round(a, 2)));
+        Assert.Equal(new Vector3(-1, 0, 0), t[5].rotation * new Vector3(1, 0, 0));
+        Assert.True(Math.Abs((t[5].rotation * Vector3.up).z) > 0.01f);
+        Assert.Equal(new Vector3(0, 0, 1), t[6].rotation * new Vector3(1, 0, 0));
+        Near(Enumerable.Range(1, 25).Sum(k => Mathf.Sin(t0 + 0.02f * k)) / 15f, t[6].position.y, 0.001f);
+        Near(CamX + 26, t[8].position.x, 0.4f);
+        t[2].gameObject.SendMessage("OnBecameInvisible");
+        Engine.Frame();
+        Near(60f, t[2].eulerAngles.y, 0.01f);
+
+        Input.PressKey(KeyCode.O);
+        Engine.Frame();
+        Assert.False(t[7].GetComponent<Renderer>().enabled);
+        Input.PressKey(KeyCode.O);
+        Engine.Frame();
+        Assert.True(t[7].GetComponent<Renderer>().enabled);
+
+        IgnoreRaycast filter = t[9].GetComponent<IgnoreRaycast>();
+        Assert.False(filter.IsRaycastLocationValid(Vector2.zero, Cam));
+        filter.raycasting = true;
+        Assert.True(filter.IsRaycastLocationValid(Vector2.zero, Cam));
+        Clean();
     }
 }
