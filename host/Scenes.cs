@@ -300,7 +300,7 @@ public static class Scenes
             ParallaxBGScript layer = Add<ParallaxBGScript>(layerNames[i]);
             layer.layer = i;
             layer.cam = cam;
-            layer.speed = i + 1;
+            layer.speed = 1;
             layer.sceneryStart = Prefab(layerNames[i] + " cell");
             layer.sceneryStart.AddComponent<SpriteRenderer>();
             layers[i] = layer.gameObject;

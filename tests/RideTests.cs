@@ -366,7 +366,7 @@ public class RideTests : World
         Transform[] layers = Enumerable.Range(1, 3).Select(n => GameObject.Find("Scene Layer: " + n).transform).ToArray();
         float[] before = layers.Select(t => t.localPosition.x).ToArray();
         Ride(1f);
-        for (int i = 0; i < 3; i++) Near(before[i] - (i + 1) * 50 / 64f, layers[i].localPosition.x, 0.001f);
+        for (int i = 0; i < 3; i++) Near(before[i] - 50 / 64f, layers[i].localPosition.x, 0.001f);
         Assert.All(layers, t => Near(CamX, t.parent.position.x, 0.4f));
 
         Transform sky = GameObject.Find("MotherSky").transform;
@@ -402,9 +402,9 @@ public class RideTests : World
         Ride(3f);
         Assert.False(change.GetComponent<MeshRenderer>().enabled);
 
-        // The back layer (speed 1) recycles its left cell once its scroll passes 57.8 units (about 74 s).
+        // Each layer recycles its left cell once its scroll passes 57.8 units (about 74 s).
         Ride(60, () => layers[0].localPosition.x < -58f);
-        Near(layers[0].GetChild(4).position.x + 40, layers[0].GetChild(0).position.x, 0.01f);
+        Assert.All(layers, t => Near(t.GetChild(4).position.x + 40, t.GetChild(0).position.x, 0.01f));
         Clean();
     }
 
