@@ -16,6 +16,7 @@ public class GameSceneTests : World
         Engine.Run(10f);
 
         Assert.Empty(Engine.Exceptions);
+        Assert.Contains(Events(), e => e.Contains("\"event\":\"Game:Play\"") && e.Contains("\"Cat used\":\"Default\"") && e.Contains("\"Hat used\":\"Default\""));
         Assert.Equal(12, GameObject.FindGameObjectsWithTag("wave").Count(w => w.name.StartsWith("wave prefab")));
         EnemyScript enemies = Find<EnemyScript>();
         Assert.All(enemies.enemies, pool => Assert.Equal(3, pool.Count));

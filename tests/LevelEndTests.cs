@@ -148,6 +148,7 @@ public class LevelEndTests : World
         Assert.Equal(42, GameStateScript.numCoins);
         Assert.Contains(((string)LB_GooglePlay.leaderboard, (long)distance), PlayGamesPlatform.Instance.Scores);
         Assert.Contains("\"Killed by:\":\"Falling Off\"", LastEvent("Game: Failed"));
+        Assert.Contains(Events(), e => e.Contains("\"Game: Failed Counter\":1"));
         Engine.Frame();
         GameOverScript over = Find<GameOverScript>();
         Assert.True(over.gameOverPanel.activeSelf);

@@ -337,6 +337,7 @@ public class RideTests : World
         Engine.Frame();
         Assert.False(Gull(0).activeSelf);
         Assert.Single(Active("smoke(Clone)"));
+        Assert.Contains(Events(), e => e.Contains("Hit By Non-lethal") && e.Contains("Rocket Killed: seagull prefab(Clone)"));
         Engine.Run(5.1f);
         Assert.True(Player.coolingJets);
         Assert.False(Gull(1).activeSelf);

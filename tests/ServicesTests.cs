@@ -70,19 +70,6 @@ public class ServicesTests : World
     }
 
     [Fact]
-    public void ReviveAndRewardWheelAskForAnAd()
-    {
-        PlayerPrefs.SetInt("alreadyplaying", 1);
-        Load("Game");
-        Player player = GameObject.FindWithTag("Player").GetComponent<Player>();
-        player.OnClickyes();
-        Assert.Equal(1, ChartBoostScript.AdsRequested);
-        Find<RewardWheel>().showWheel();
-        Assert.Equal(2, ChartBoostScript.AdsRequested);
-        Assert.Contains(Lines(Events()), l => l.TryGetProperty("event", out JsonElement e) && e.GetString() == "Ad Button Clicked");
-    }
-
-    [Fact]
     public void CrashReporterStaysOneAndFindsNoAndroidActivity()
     {
         Engine.Boot();

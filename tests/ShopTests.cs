@@ -163,6 +163,7 @@ public class ShopTests : World
         Assert.True(wheel.rewardWheelButton.activeSelf);
         wheel.showWheel();
         Assert.Equal(1, ChartBoostScript.AdsRequested);
+        Assert.Contains(Events(), e => e.Contains("Ad Button Clicked"));
         Assert.True(wheel.wheelCanvasPanel.activeSelf);
         Assert.False(wheel.prizePopup.activeSelf);
         AudioSource music = Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>().Single(a => a.clip?.name == "rewardClip");
