@@ -233,7 +233,6 @@ namespace UnityEngine
             {
                 b.routines.Clear();
                 if (b.awoken && b.enabled && g.activeInHierarchy && g.InScene) Message(b, "OnDisable");
-                if (b.awoken) Message(b, "OnDestroy");
             }
             g.destroyed = true;
             g.transform.parent?.children.Remove(g.transform);
@@ -270,7 +269,6 @@ namespace UnityEngine
             GameObject copy = new GameObject(source.name);
             if (source.transform is RectTransform) copy.MakeRect();
             copy.tag = source.tag;
-            copy.layer = source.layer;
             copy.activeSelfFlag = source.activeSelfFlag;
             map[source] = copy;
             map[source.transform] = copy.transform;
@@ -422,7 +420,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.Print(message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => Engine.Print("Warning: " + message);
         public static void LogError(object message) => Engine.Print("Error: " + message);
         public static void Break() => Engine.Print("Debug.Break");
     }

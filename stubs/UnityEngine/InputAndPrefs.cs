@@ -13,13 +13,9 @@ namespace UnityEngine
         Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, F, O, T
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
     public struct Touch
     {
         public Vector2 position;
-        public TouchPhase phase;
-        public int fingerId;
     }
 
     public static class Input
@@ -41,7 +37,7 @@ namespace UnityEngine
         /// <summary>The key goes down this frame (and is not held afterwards).</summary>
         public static void PressKey(KeyCode key) => down.Add(key);
         public static void ReleaseMouseButton(int button) => mouseUp.Add(button);
-        public static void Touch(float x, float y) { touches.Clear(); touches.Add(new Touch { position = new Vector2(x, y), phase = TouchPhase.Stationary }); }
+        public static void Touch(float x, float y) { touches.Clear(); touches.Add(new Touch { position = new Vector2(x, y) }); }
 
         internal static void EndFrame() { down.Clear(); mouseUp.Clear(); }
         internal static void Clear() { held.Clear(); EndFrame(); touches.Clear(); }
@@ -66,7 +62,6 @@ namespace UnityEngine
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) =>
             values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
-        public static bool HasKey(string key) => values.ContainsKey(key);
         public static void SetInt(string key, int value) => values[key] = JsonSerializer.SerializeToElement(value);
         public static void SetString(string key, string value) => values[key] = JsonSerializer.SerializeToElement(value);
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(values));

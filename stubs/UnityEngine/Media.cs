@@ -85,8 +85,6 @@ namespace UnityEngine
             else queued.Enqueue(name);
         }
 
-        public bool isPlaying => states.Values.Any(s => s.enabled);
-
         internal static void Advance(float dt)
         {
             foreach (Animation a in Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Animation>()).ToList())
@@ -132,7 +130,6 @@ namespace UnityEngine
         }
         public void SetTexture(string name, Texture value) => textures[name] = value;
         public Texture GetTexture(string name) => textures.TryGetValue(name, out Texture t) ? t : null;
-        public Texture mainTexture => GetTexture("_MainTex");
     }
 
     /// <summary>A blank placeholder of a size in world units, pivot in the middle.</summary>
@@ -236,7 +233,6 @@ namespace UnityEngine
         internal static void Reset() { click = null; shown = drawing.ToArray(); drawing.Clear(); }
 
         public static void Label(Rect position, Texture image) { drawing.Add(image); }
-        public static void Label(Rect position, string text) { }
         public static void DrawTexture(Rect position, Texture image) { }
         public static bool Button(Rect position, string text, GUIStyle style) => click.HasValue && position.Contains(click.Value);
     }

@@ -53,10 +53,7 @@ namespace UnityEngine
         }
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject, new() => new T();
-    }
+    public class ScriptableObject : Object { }
 
     public sealed class GameObject : Object
     {
@@ -65,7 +62,6 @@ namespace UnityEngine
         internal bool keep;
         internal bool prefab;
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
 
@@ -124,7 +120,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c is T && c.Alive);
-        public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && c.Alive);
         public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type && c.Alive);
 
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
@@ -219,7 +214,6 @@ namespace UnityEngine
         internal readonly List<Engine.Routine> routines = new List<Engine.Routine>();
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
-        public void StopAllCoroutines() => routines.Clear();
         public static void print(object message) => Debug.Log(message);
 
         /// <summary>Script fields are copied as Unity's serializer would: public and [SerializeField] ones, arrays copied.</summary>
@@ -272,7 +266,6 @@ namespace UnityEngine
         }
 
         public Transform root => parentTransform == null ? this : parentTransform.root;
-        public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
 
         public void SetParent(Transform p) => SetParent(p, true);
@@ -332,8 +325,6 @@ namespace UnityEngine
 
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
         public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
-
-        public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
     }
 
     public class RectTransform : Transform
