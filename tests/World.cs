@@ -18,6 +18,7 @@ public abstract class World : IDisposable
         ServiceLog.FilePath = Path.Combine(dir, "analytics.jsonl");
         Engine.Quiet = true;
         Engine.Reset();
+        UnityEngine.Random.InitState(7);
         GameStateScript.hasLoaded = false;
         GameStateScript.currentLevel = 0;
         GameStateScript.isMusic = GameStateScript.isSFX = GameStateScript.isTutorialPopups = true;
