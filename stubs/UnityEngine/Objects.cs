@@ -174,7 +174,7 @@ namespace UnityEngine
         internal GameObject owner;
         public GameObject gameObject => owner;
         public Transform transform => owner.transform;
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
+        public string tag => owner.tag;
         public override string name { get { return owner.name; } set { owner.name = value; } }
         internal override bool Alive => !destroyed && owner != null && owner.Alive;
 

@@ -37,14 +37,13 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         public bool isKinematic;
         public bool useGravity = true;
-        public float mass = 1f;
         public RigidbodyConstraints constraints;
         Vector3? moveTarget;
 
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
         public void MovePosition(Vector3 position) => moveTarget = position;
         /// <summary>Impulse-like: the force changes the velocity at once.</summary>
-        public void AddForce(Vector3 force) => velocity += force / mass;
+        public void AddForce(Vector3 force) => velocity += force;
 
         internal void Step(float dt)
         {
@@ -116,6 +115,5 @@ namespace UnityEngine
         public Collision(Collider other) { collider = other; }
         public Collider collider { get; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 }
