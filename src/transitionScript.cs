@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Ends a won level and takes the run on to the next one. At the last level (59) Player loads the
-/// credits itself after calling SetLevelDone.
+/// credits itself after calling SetLevelDone. The run's coins are banked once per won level.
 /// </summary>
 public class transitionScript : MonoBehaviour {
 
@@ -13,7 +13,11 @@ public class transitionScript : MonoBehaviour {
 	}
 
 	public void SetLevelDone() {
+		if(levelDone)
+			return;
 		levelDone = true;
+		GameStateScript.AddCoinsToTotal(GameObject.FindWithTag("Player").GetComponent<Player>().getCoinCount());
+		GameStateScript.SaveState();
 		if(GameStateScript.currentLevel != 59) {
 			GameStateScript.currentLevel++;
 			Application.LoadLevel("Game");

@@ -42,8 +42,10 @@ public class LevelEndTests : World
     public void EachGoalEndsTheLevelAndTheRunGoesOnToTheNext()
     {
         PlayerPrefs.SetInt("furthestLevel", 4);
+        PlayerPrefs.SetInt("coins", 120);
         GameStateScript.currentLevel = 3;   // GetToEnd 360 m, then CollectNumCoins 14, then BounceNumWaves 6
         Load("Game");
+        int banked = 120;
         string[] goals = { "Get To End", "Collect Coins", "Bounce on Waves" };
         for (int level = 3; level < 6; level++)
         {
@@ -56,6 +58,7 @@ public class LevelEndTests : World
                 Surf(1);
             }
             Assert.True(global::Player.isWinning);
+            banked += p.getCoinCount();
             int reached = new[] { p.getDistanceTraveled(), p.getCoinCount(), p.getBounceCount() }[level - 3];
             Assert.True(reached >= Find<GameStateScript>().amount);
             Assert.Contains("\"Goal Type\":\"" + goals[level - 3] + "\"", LastEvent("Game: Result"));
@@ -72,7 +75,9 @@ public class LevelEndTests : World
             }
             Assert.True(ahead > 20);   // walked off the screen before the next level loaded
             Engine.Frame();
+            Assert.Equal(banked, PlayerPrefs.GetInt("coins"));   // the won run's coins, saved
         }
+        Assert.True(banked >= 120 + 14);   // level 4 picked up its 14
         Assert.Equal("Game", Application.loadedLevelName);
         Assert.Equal(6, GameStateScript.currentLevel);
         Assert.True(Find<hudScript>().newHUD.activeSelf);
@@ -82,10 +87,12 @@ public class LevelEndTests : World
     [Fact]
     public void WinningTheLastLevelStartsTheEndingAndTheCredits()
     {
+        PlayerPrefs.SetInt("coins", 50);
         GameStateScript.currentLevel = 59;   // BounceNumWaves 24
         Load("Game");
         for (int f = 0; f < 2000 && !global::Player.isWinning; f++)
         {
+            if (f == 30) TouchCoin();
             if (f % 12 == 0) Bounce();
             Engine.Frame();
         }
@@ -96,6 +103,7 @@ public class LevelEndTests : World
         Assert.Equal(59, GameStateScript.currentLevel);
         Engine.Run(2f);
         Assert.Equal("Credits", Application.loadedLevelName);
+        Assert.Equal(51, PlayerPrefs.GetInt("coins"));   // banked once, though SetLevelDone is reached twice
         Assert.Empty(Engine.Exceptions);
     }
 
