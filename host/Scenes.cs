@@ -285,7 +285,7 @@ public static class Scenes
             Powerup("chest prefab", "chest", typeof(ChestScript)), Powerup("rocket prefab", "rocket", typeof(RocketScript)), piggy };
         CoinScript coins = Add<CoinScript>("Coin Controller");
         coins.coinObject = coin;
-        coins.numCoins = 30;
+        coins.numCoins = 11;   // the first layout (10 + up to 10 × maxXGap) ends before the first recycle lands (75 + 75 + minXGap)
         coins.minXGap = 5; coins.maxXGap = 15; coins.minY = -2; coins.maxY = 8;
 
         ParticleScript particles = Add<ParticleScript>("Particles");

@@ -53,7 +53,7 @@ public class LevelEndTests : World
             Player p = Player();
             for (int f = 0; f < 2000 && !global::Player.isWinning; f++)
             {
-                if (level == 4) TouchCoin();
+                if (level == 4 && GameObject.FindWithTag("coin") != null) TouchCoin();
                 if (level == 5 && f % 12 == 0) Bounce();
                 Surf(1);
             }

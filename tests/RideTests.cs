@@ -165,6 +165,17 @@ public class RideTests : World
         Engine.Frame();
         Touch(coins[0]);
         Assert.Equal(4, player.coinCount);
+
+        // A long ride: every coin comes round again and again, and none is left behind.
+        Ride(1);   // the coins left behind by the jump to 600 come round first
+        float start = At.x, behind = 0;
+        for (int i = 0; i < 1500; i++)
+        {
+            Ride(0.02f);
+            behind = Math.Max(behind, coins.Where(c => c.activeSelf).Max(c => At.x - X(c)));
+        }
+        Assert.True(At.x - start > 3 * 165);   // each coin recycled three times or more
+        Assert.InRange(behind, 70f, 75f + 15f);
         Clean();
     }
 
@@ -399,8 +410,8 @@ public class RideTests : World
         Ride(2f);
         Assert.Equal(Enumerable.Range(0, 4).Select(i => change.images[next + i]),
             new[] { layers[2], layers[1], layers[0], sky }.Select(t => t.GetChild(0).GetComponent<SpriteRenderer>().sprite));
-        Assert.Equal("wave " + kind, GameObject.FindGameObjectsWithTag("wave").OrderBy(X).Last().GetComponent<SpriteRenderer>().sprite.name);
         Ride(3f);
+        Assert.Equal("wave " + kind, GameObject.FindGameObjectsWithTag("wave").OrderBy(X).Last().GetComponent<SpriteRenderer>().sprite.name);
         Assert.False(change.GetComponent<MeshRenderer>().enabled);
 
         // Each layer recycles its left cell once its scroll passes 57.8 units (about 74 s).
