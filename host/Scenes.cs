@@ -135,6 +135,7 @@ public static class Scenes
         start.storySFX = Source(menu, "story sfx");
         start.title = Source(menu, "title");
         start.story = Textures("story", 5);
+        Add<ComicScript>("Comic", "Untagged", menu);
 
         LevelMapScript map = Art(Add<LevelMapScript>("Level Map Script"));
         map.optionController = options;
@@ -189,6 +190,8 @@ public static class Scenes
         Add<Rigidbody>(cam.gameObject).useGravity = false;
         Obj("Cat Splash", "catsplash");
         Add<transitionScript>("Transition", "transition");
+        Add<CATSUNGOD>("Cat Sun God").camera = cam.gameObject;
+        Add<MeshRenderer>("Sphere").gameObject.AddComponent<SphereScript>();
 
         // The player and its children.
         GameObject items = Obj("Shop Items");

@@ -468,40 +468,43 @@ public class RideTests : World
     public void FreeStandingScriptsDoWhatTheirCommentsSay()
     {
         Level();
-        Transform Make(Type script)
-        {
-            GameObject g = new GameObject(script.Name);
-            g.AddComponent<MeshRenderer>();
-            g.AddComponent(script);
-            return g.transform;
-        }
-        Transform[] t = new[] { typeof(ChestScript), typeof(UmbrellaScript), typeof(CoinRotater), typeof(RocketScript), typeof(ComicScript),
-            typeof(GliderScript), typeof(PicnicScript), typeof(SphereScript), typeof(CATSUNGOD), typeof(IgnoreRaycast) }.Select(Make).ToArray();
-        t[8].GetComponent<CATSUNGOD>().camera = Cam.gameObject;
+        // Placed copies of the powerup and coin prefabs, and the scene's own sun god and sphere.
+        Transform[] t = new[] { Pooled("chest", 2), Pooled("umbrella", 2), Active("coin(Clone)")[0], Pooled("rocket", 2),
+            Pooled("glider", 2), Pooled("picnic", 2), Find<SphereScript>().gameObject, Find<CATSUNGOD>().gameObject }.Select(g => g.transform).ToArray();
+        foreach (Transform p in t) p.gameObject.SetActive(true);
+        Quaternion tilt = t[1].rotation;
         t[2].gameObject.SendMessage("OnBecameVisible");
         float t0 = Time.time;
         Engine.Run(0.5f);
-        Assert.Equal(new[] { 60f, 60f, 60f, 90f, 12.5f }, t.Take(4).Select(r => r.eulerAngles.y).Append(t[4].eulerAngles.z).Select(a => (float)Math.Round(a, 2)));
-        Assert.Equal(new Vector3(-1, 0, 0), t[5].rotation * new Vector3(1, 0, 0));
-        Assert.True(Math.Abs((t[5].rotation * Vector3.up).z) > 0.01f);
-        Assert.Equal(new Vector3(0, 0, 1), t[6].rotation * new Vector3(1, 0, 0));
-        Near(Enumerable.Range(1, 25).Sum(k => Mathf.Sin(t0 + 0.02f * k)) / 15f, t[6].position.y, 0.001f);
-        Near(CamX + 26, t[8].position.x, 0.4f);
+        Assert.Equal(new[] { 60f, 60f, 60f, 90f }, new[] { t[0].rotation, Quaternion.Inverse(tilt) * t[1].rotation, t[2].rotation, t[3].rotation }
+            .Select(r => (float)Math.Round(r.eulerAngles.y, 2)));
+        Assert.Equal(new Vector3(-1, 0, 0), t[4].rotation * new Vector3(1, 0, 0));
+        Assert.True(Math.Abs((t[4].rotation * Vector3.up).z) > 0.01f);
+        Assert.Equal(new Vector3(0, 0, 1), t[5].rotation * new Vector3(1, 0, 0));
+        Near(Enumerable.Range(1, 25).Sum(k => Mathf.Sin(t0 + 0.02f * k)) / 15f, t[5].position.y, 0.001f);
+        Near(CamX + 26, t[7].position.x, 0.4f);
         t[2].gameObject.SendMessage("OnBecameInvisible");
         Engine.Frame();
         Near(60f, t[2].eulerAngles.y, 0.01f);
 
         Input.PressKey(KeyCode.O);
         Engine.Frame();
-        Assert.False(t[7].GetComponent<Renderer>().enabled);
+        Assert.False(t[6].GetComponent<Renderer>().enabled);
         Input.PressKey(KeyCode.O);
         Engine.Frame();
-        Assert.True(t[7].GetComponent<Renderer>().enabled);
+        Assert.True(t[6].GetComponent<Renderer>().enabled);
 
-        IgnoreRaycast filter = t[9].GetComponent<IgnoreRaycast>();
+        IgnoreRaycast filter = new GameObject("filter").AddComponent<IgnoreRaycast>();
         Assert.False(filter.IsRaycastLocationValid(Vector2.zero, Cam));
         filter.raycasting = true;
         Assert.True(filter.IsRaycastLocationValid(Vector2.zero, Cam));
+
+        // The title's comic spins 25° a second.
+        Load("LevelMap");
+        Transform comic = Find<ComicScript>().transform;
+        float z = comic.eulerAngles.z;
+        Engine.Run(0.5f);
+        Near(z + 12.5f, comic.eulerAngles.z, 0.01f);
         Clean();
     }
 }
