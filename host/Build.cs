@@ -79,7 +79,7 @@ public static class Build
 
     static LevelContainer container;
 
-    /// <summary>A new session reads the level data again (the scripts change the loaded levels' hazard lists).</summary>
+    /// <summary>A new session reads the level data again, so a change to the loaded levels lasts one session.</summary>
     public static void NewSession() { container = null; }
 
     /// <summary>The level container, read once a session from Levels.json beside the program, with blank sprites.</summary>

@@ -121,11 +121,11 @@ public class EnemyScript : MonoBehaviour, ILevelLoad {
 
 	/// <summary>
 	/// Places a third of the pool (integer division, so a pool of 3 gives one object) just right of
-	/// the screen and activates it. Type 6 is ignored.
+	/// the screen and activates it. Type 6, and a type the level did not pool, is ignored.
 	/// </summary>
 	private void generateEnemies(int spawnType) {
 
-		if (spawnType == 6)
+		if (spawnType == 6 || !hasSpawnedEnemy[spawnType])
 			return;
 
 
@@ -260,8 +260,9 @@ public class EnemyScript : MonoBehaviour, ILevelLoad {
 	//ILevelLoad
 	public void OnLevelLoad(Level level){
 		// Order matters: the pool is built from the level's hazards before ClearEnemies wipes
-		// them, so hazards are then reintroduced only through IncrementEnemies.
-		EnemyTypes = level.Hazards;
+		// this copy of them, so hazards are then reintroduced only through IncrementEnemies. The
+		// level's own list stays whole for the next load of it.
+		EnemyTypes = (HazardType[])level.Hazards.Clone();
 		EnemyDensity=0;
 		EnemyDensTemp = level.HazardDensity;
 		SetupEnemyPool (3);

@@ -369,6 +369,21 @@ public class RideTests : World
         Level();
         Clean();
         Assert.All(Find<EnemyScript>().enemies, pool => Assert.Equal(3, pool.Count));
+        // A retry pools them again from the level's own list, which the run leaves whole.
+        Find<PauseMenuScript>().RetryButton();
+        Engine.Frames(2);
+        Assert.All(Find<EnemyScript>().enemies, pool => Assert.Equal(3, pool.Count));
+
+        // A hazard the level leaves out gets no pool and is skipped when its step enables it.
+        Build.Levels().Levels[4].Hazards = new[] { HazardType.Seagull, HazardType.Trash, HazardType.Dog, HazardType.Tornado, HazardType.Yodeler, HazardType.None };
+        Level();
+        Find<EnemyScript>().timetochange = 1;
+        Ride(7.3f);
+        Go((player.getDistanceTraveled() - 2) / 75 * 75 + 77.5f);
+        UnityEngine.Random.InitState(6);
+        Engine.Frame();
+        Clean();
+        Assert.Empty(Active("ufo"));
     }
 
     [Fact]
