@@ -204,7 +204,8 @@ public class PlatformScript : MonoBehaviour, ILevelLoad
         minScale = new float[Type.Length];
         maxScale = new float[Type.Length];
 
-        calculateDifficulty(level.WaveDensity);
+        currentdif = level.WaveDensity;
+        calculateDifficulty(currentdif);
         placeNewWaves(0, 0);
     }
 
@@ -220,7 +221,8 @@ public class PlatformScript : MonoBehaviour, ILevelLoad
 
     void RecalculateWaveDif()
     {
-        // Rises in steps of 10 up to a density of 90, which gives a multiplier of 1.92.
+        // Rises from the level's density in steps of 10 up to at most 90, which gives a
+        // multiplier of 1.92.
         if (currentdif <= 80)
         {
             currentdif = currentdif + 10;

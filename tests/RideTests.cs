@@ -387,6 +387,22 @@ public class RideTests : World
     }
 
     [Fact]
+    public void WaveGapsGrowFromTheLevelsOwnDensity()
+    {
+        Build.Levels().Levels[4].WaveDensity = 80;
+        Level();
+        PlatformScript platforms = Find<PlatformScript>();
+        platforms.timetochange = 1;
+        Ride(1.3f);
+        platforms.timetochange = 1000;
+        Ride(18);
+        // 90 gives gaps of 10 to 38.4; a fall back to 20 would keep every gap under 27.2.
+        float[] x = GameObject.FindGameObjectsWithTag("wave").Select(X).OrderBy(v => v).ToArray();
+        Assert.True(x.Skip(1).Zip(x, (b, a) => b - a).Max() > 28);
+        Clean();
+    }
+
+    [Fact]
     public void SceneryScrollsRecyclesFollowsTheCameraAndTheBackgroundWaveSwapsTheSet()
     {
         Level();
