@@ -109,8 +109,9 @@ public class TextureScript : MonoBehaviour {
 				flashTime = .1f;
 			}
 		}
-		else{
-			// Runs on every physics step, so a change of skin or hat shows without any event.
+		else if(!flashing){
+			// Runs on every physics step while no Flash is running, so a change of skin or hat
+			// shows without any event and never overwrites a flash.
 			setShopKai();
 		}
 	}

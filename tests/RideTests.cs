@@ -219,7 +219,8 @@ public class RideTests : World
         Assert.True(Music("picnicClip").isPlaying && !Music("picnicClip").mute && Music("ocean").mute);
         Ride(0.6f);
         Assert.Equal("picnicKaiAlt", cat.material.GetTexture("_MainTex").name);
-        Ride(11.2f);
+        // No step of the picnic shows the shop skin between two flashes.
+        Assert.DoesNotContain("regularKai", Enumerable.Range(0, 560).Select(_ => { Ride(0.02f); return cat.material.GetTexture("_MainTex").name; }).ToArray());
         Assert.True(Player.picnicPowerup && Player.chestPowerup);
         Ride(0.4f);
         Assert.False(Player.picnicPowerup || Player.chestPowerup || !Music("picnicClip").mute);
