@@ -282,6 +282,7 @@ public static class Scenes
         GameObject umbrella = Powerup("umbrella prefab", "umbrella", typeof(UmbrellaScript));
         umbrella.AddComponent<Animation>();
         GameObject piggy = Powerup("piggybank prefab", "piggybank", typeof(PiggyScript));
+        piggy.AddComponent<MeshRenderer>();
         Art(piggy.GetComponent<PiggyScript>()).coinObject = coin;
         powerups.powerupPrefabs = new[] {
             umbrella, Powerup("picnic prefab", "picnic", typeof(PicnicScript)), Powerup("glider prefab", "glider", typeof(GliderScript)),

@@ -72,8 +72,11 @@ public class PiggyScript : MonoBehaviour {
 				((GameObject)coins[i]).GetComponent<Rigidbody>().velocity = new Vector3(x, 13f + y, 0);
 				((GameObject)coins[i]).SetActive(true);
 			}
-			// The bank is hidden after one hit, so a burst happens only once.
-			gameObject.SetActive(false);
+			// The bank is hidden after one hit (the player's touch has turned its collider off),
+			// so a burst happens only once. It stays active, so FixedUpdate still recycles the
+			// burst coins and the chest still pulls them; the spawner shows it again when reused.
+			foreach(Renderer r in GetComponentsInChildren<Renderer>())
+				r.enabled = false;
 		}
 	}
 

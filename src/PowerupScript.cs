@@ -115,6 +115,8 @@ public class PowerupScript : MonoBehaviour, ILevelLoad {
 		powerup.SetActive(true);
 		powerup.GetComponent<Collider>().enabled =  true;
 		powerup.GetComponent<Collider>().isTrigger = true;
+		foreach(Renderer r in powerup.GetComponentsInChildren<Renderer>())
+			r.enabled = true;
 	}
 
 	//Instantiates powerup objects and then places them into an array based on their type

@@ -196,8 +196,13 @@ public class RideTests : World
 
         Touch(second);
         HitBy(second, "OnTriggerEnter");
-        Assert.True(player.coinCount == 20 && !second.activeSelf);
+        Assert.True(player.coinCount == 20 && !second.GetComponent<Renderer>().enabled);
         Assert.Equal(144, Active("coin(Clone)").Count(c => Y(c) >= 10 && Math.Abs(X(c) - X(second)) <= 13));
+        // The hidden bank still recycles its coins: one that falls below the screen is switched off.
+        GameObject fallen = Active("coin(Clone)").First(c => Y(c) >= 10);
+        fallen.transform.position = new Vector3(X(fallen), -20, 0);
+        Engine.Frame();
+        Assert.False(fallen.activeSelf);
         Clean();
     }
 
