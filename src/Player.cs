@@ -476,7 +476,7 @@ public class Player : MonoBehaviour {
 			if (GameStateScript.isSFX) {
 				sfx[4].PlayOneShot(sfx[4].clip, 1f);
 			}
-			endTime = Time.time + (picnicLength);
+			endTime = Time.time + (picnicLength * picnicLengthMultiplier);
 			go.SetActive(false);
 			
 			powerUp = "Picnic";
@@ -542,9 +542,9 @@ public class Player : MonoBehaviour {
 
 	IEnumerator Picnic() {
 		picnicPowerup = true;
-		// The end time is multiplied by picnicLengthMultiplier, not the duration. With endTime 112
-		// and a multiplier of 1.5, the power-up lasts until Time.time reaches 168.
-		while (Time.time < endTime * picnicLengthMultiplier)
+		// endTime already holds the length scaled by picnicLengthMultiplier: with a multiplier of
+		// 1.5 a picnic picked up at 100 lasts until Time.time reaches 118.
+		while (Time.time < endTime)
             yield return null;
 		picnicPowerup = false;
 		gameMusic.GetComponent<GameMusicScript>().PicnicMusic(false);
@@ -950,8 +950,9 @@ public class Player : MonoBehaviour {
 	//store modifier values
 	public void ChangeModifier()
 	{
-		// modifiersOn is never set in this class, so unless it is set elsewhere, the else branch
-		// resets every multiplier to 1.
+		// Modifiers are on while a skin or hat is equipped; otherwise the else branch resets every
+		// multiplier to 1.
+		modifiersOn = GameStateScript.getSkinEquip() != null || GameStateScript.getItemEquip() != null;
 		if (modifiersOn)
 		{
 			string skinEquip = GameStateScript.getSkinEquip();

@@ -409,6 +409,20 @@ public class RideTests : World
     }
 
     [Fact]
+    public void AnEquippedSkinsBonusLengthensThePicnic()
+    {
+        PlayerPrefs.SetString("Gold Kai_equipped", "true");
+        Level();
+        Ride(5f);
+        Touch(Pooled("picnic"));
+        Ride(17.8f);
+        Assert.True(Player.picnicPowerup);
+        Ride(0.4f);
+        Assert.False(Player.picnicPowerup);
+        Clean();
+    }
+
+    [Fact]
     public void SceneryScrollsRecyclesFollowsTheCameraAndTheBackgroundWaveSwapsTheSet()
     {
         Level();

@@ -25,6 +25,8 @@ public abstract class World : IDisposable
         GameStateScript.isStory = true;
         GameStateScript.isEnding = false;
         GameStateScript.titleScreenAnimation = false;
+        GameStateScript.setSkinEquip(null);
+        GameStateScript.setItemEquip(null);
         ShopScript.shopOpen = false;
         OptionsScript.isOptionsOpen = false;
         ChartBoostScript.AdsRequested = 0;
