@@ -552,10 +552,8 @@ public class Player : MonoBehaviour {
     IEnumerator spawnPicnic()
     {
         picnicPowerup = true;
-        // Halving the scaled end time depends on the absolute clock. With endTime 112 the loop
-        // waits until Time.time reaches 56, which is already past, so picnicPowerup can turn off
-        // on the next frame.
-        while (Time.time < (endTime * picnicLengthMultiplier/2) )
+        // OnClickyes sets endTime half a picnic ahead, so a revive at 100 protects until 106.
+        while (Time.time < endTime)
             yield return null;
         picnicPowerup = false;
         gameMusic.GetComponent<GameMusicScript>().PicnicMusic(false);
@@ -1169,7 +1167,7 @@ public class Player : MonoBehaviour {
 
         Respawn = false;
         adpanel.SetActive(false);
-        endTime = Time.time + (picnicLength);
+        endTime = Time.time + (picnicLength * picnicLengthMultiplier / 2);
         powerUp = "Picnic";
         StartCoroutine(spawnPicnic());
         adRespawn();

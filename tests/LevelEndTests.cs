@@ -112,6 +112,7 @@ public class LevelEndTests : World
     {
         GameStateScript.currentLevel = 3;
         Load("Game");
+        Surf(650);
         FallOff();
         Player p = Player();
         Engine.Frames(20);
@@ -125,6 +126,8 @@ public class LevelEndTests : World
         Assert.True(global::Player.picnicPowerup);
         Assert.True(GameStateScript.isPlaying);
         Assert.Equal(1f, Time.timeScale);
+        Engine.Frames(25);
+        Assert.True(global::Player.picnicPowerup);   // half a picnic, also after 13 s of play
         for (int i = 0; i < 500 && !p.getDeadState(); i++) Engine.Frame();
         Assert.True(p.getDeadState());
         Assert.False(p.adpanel.activeSelf);
