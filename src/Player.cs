@@ -348,7 +348,7 @@ public class Player : MonoBehaviour {
                 accelerationR = 0.0f;
             }
 		}
-		else if (Input.GetKey(KeyCode.Space))
+		else if (!GameStateScript.isPlaying && Input.GetKey(KeyCode.Space))
 		{
 			Application.LoadLevel("Game");		//restart level if space pressed
 		}
