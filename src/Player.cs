@@ -331,9 +331,10 @@ public class Player : MonoBehaviour {
 	                    }
 	                }
 
-	                // Any touch in the lower screen that leaves the "slow" pose returns it to
-	                // idle. The flip animation, started by an umbrella, is never interrupted.
-	                if (currentAnim == "slow" && !playerModel.GetComponent<Animation>()["flip"].enabled)
+	                // A lower-screen touch off the left half returns the "slow" pose to idle, so
+	                // the pose holds while steering left. The flip animation, started by an
+	                // umbrella, is never interrupted.
+	                if (currentAnim == "slow" && touch.position.x >= Screen.width / 2 && !playerModel.GetComponent<Animation>()["flip"].enabled)
 	                {
 	                    playerModel.GetComponent<Animation>().Play("slowToMain");
 	                    playerModel.GetComponent<Animation>().PlayQueued("idle", QueueMode.CompleteOthers);
