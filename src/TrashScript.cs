@@ -143,6 +143,7 @@ public class TrashScript : MonoBehaviour {
 	public void resetTrash() {
 		isFlying = false;
 		isSplat = false;
+		hasSplatPlayed = false;
 		alpha = 1.0f;
 	}
 }
