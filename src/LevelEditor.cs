@@ -26,8 +26,8 @@ public class LevelEditor : MonoBehaviour
     private bool isDevKeys = false;
 
     /// <summary>
-    /// Invokes the event directly, so a missing Container and an event with no subscribers both end
-    /// up in the NullReferenceException handler with the same message.
+    /// Raises the event through RaiseLevelLoad, so only a missing Container ends up in the
+    /// NullReferenceException handler; a null reference thrown by a subscriber is not caught here.
     /// </summary>
     void Start()
     {
@@ -35,9 +35,9 @@ public class LevelEditor : MonoBehaviour
         {
             // An index beyond the array throws IndexOutOfRangeException, which this handler does
             // not catch.
-            LevelLoadEvent(Container.Levels[GameStateScript.currentLevel]);
+            RaiseLevelLoad(Container.Levels[GameStateScript.currentLevel]);
         }
-        catch (System.NullReferenceException)
+        catch (System.NullReferenceException) when (Container == null)
         {
             Debug.LogError("No container found in level editor, please drag one in to the Game scene!");
             // Pauses the editor so the missing container is noticed at once.
