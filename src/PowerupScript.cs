@@ -121,9 +121,7 @@ public class PowerupScript : MonoBehaviour, ILevelLoad {
 
 	//Instantiates powerup objects and then places them into an array based on their type
 	void SetupPowerupPool(int numToSpawn){
-		// Instantiating a new GameObject clones it, so the original empty object also stays in the
-		// scene.
-		GameObject parent = (GameObject)GameObject.Instantiate(new GameObject());
+		GameObject parent = new GameObject();
 		parent.name = "Powerup Parent";
 		for(int i = 0; i < PowerupTypes.Length; i++){
 			int powVal = (int)PowerupTypes[i];
