@@ -230,7 +230,7 @@ public class EnemyScript : MonoBehaviour, ILevelLoad {
 
 		// Each call adds a new parent object; pooled types are skipped on later loads because
 		// hasSpawnedEnemy stays set.
-		GameObject parent = (GameObject)Instantiate (new GameObject ());
+		GameObject parent = new GameObject ();
 		parent.name = "Enemy Parent";
 
 		for (int i = 0; i < EnemyTypes.Length; i++) {
