@@ -59,6 +59,7 @@ public class DogsharkScript : MonoBehaviour {
 				isSwimming = false;
 				GetComponent <Rigidbody>().isKinematic = false;
 				GetComponent <Rigidbody>().AddForce (jumpForce);
+				if(GameStateScript.isSFX) { sfxLeap.PlayOneShot(sfxLeap.clip, 1.0f); }
 			}
 		}
 		
