@@ -331,9 +331,10 @@ public class Player : MonoBehaviour {
 	                    }
 	                }
 
-	                // Any touch in the lower screen that leaves the "slow" pose returns it to
-	                // idle. The flip animation, started by an umbrella, is never interrupted.
-	                if (currentAnim == "slow" && !playerModel.GetComponent<Animation>()["flip"].enabled)
+	                // A lower-screen touch off the left half returns the "slow" pose to idle, so
+	                // the pose holds while steering left. The flip animation, started by an
+	                // umbrella, is never interrupted.
+	                if (currentAnim == "slow" && touch.position.x >= Screen.width / 2 && !playerModel.GetComponent<Animation>()["flip"].enabled)
 	                {
 	                    playerModel.GetComponent<Animation>().Play("slowToMain");
 	                    playerModel.GetComponent<Animation>().PlayQueued("idle", QueueMode.CompleteOthers);
@@ -348,7 +349,7 @@ public class Player : MonoBehaviour {
                 accelerationR = 0.0f;
             }
 		}
-		else if (Input.GetKey(KeyCode.Space))
+		else if (!GameStateScript.isPlaying && Input.GetKey(KeyCode.Space))
 		{
 			Application.LoadLevel("Game");		//restart level if space pressed
 		}
@@ -476,7 +477,7 @@ public class Player : MonoBehaviour {
 			if (GameStateScript.isSFX) {
 				sfx[4].PlayOneShot(sfx[4].clip, 1f);
 			}
-			endTime = Time.time + (picnicLength);
+			endTime = Time.time + (picnicLength * picnicLengthMultiplier);
 			go.SetActive(false);
 			
 			powerUp = "Picnic";
@@ -542,9 +543,9 @@ public class Player : MonoBehaviour {
 
 	IEnumerator Picnic() {
 		picnicPowerup = true;
-		// The end time is multiplied by picnicLengthMultiplier, not the duration. With endTime 112
-		// and a multiplier of 1.5, the power-up lasts until Time.time reaches 168.
-		while (Time.time < endTime * picnicLengthMultiplier)
+		// endTime already holds the length scaled by picnicLengthMultiplier: with a multiplier of
+		// 1.5 a picnic picked up at 100 lasts until Time.time reaches 118.
+		while (Time.time < endTime)
             yield return null;
 		picnicPowerup = false;
 		gameMusic.GetComponent<GameMusicScript>().PicnicMusic(false);
@@ -552,10 +553,8 @@ public class Player : MonoBehaviour {
     IEnumerator spawnPicnic()
     {
         picnicPowerup = true;
-        // Halving the scaled end time depends on the absolute clock. With endTime 112 the loop
-        // waits until Time.time reaches 56, which is already past, so picnicPowerup can turn off
-        // on the next frame.
-        while (Time.time < (endTime * picnicLengthMultiplier/2) )
+        // OnClickyes sets endTime half a picnic ahead, so a revive at 100 protects until 106.
+        while (Time.time < endTime)
             yield return null;
         picnicPowerup = false;
         gameMusic.GetComponent<GameMusicScript>().PicnicMusic(false);
@@ -950,8 +949,9 @@ public class Player : MonoBehaviour {
 	//store modifier values
 	public void ChangeModifier()
 	{
-		// modifiersOn is never set in this class, so unless it is set elsewhere, the else branch
-		// resets every multiplier to 1.
+		// Modifiers are on while a skin or hat is equipped; otherwise the else branch resets every
+		// multiplier to 1.
+		modifiersOn = GameStateScript.getSkinEquip() != null || GameStateScript.getItemEquip() != null;
 		if (modifiersOn)
 		{
 			string skinEquip = GameStateScript.getSkinEquip();
@@ -1168,7 +1168,7 @@ public class Player : MonoBehaviour {
 
         Respawn = false;
         adpanel.SetActive(false);
-        endTime = Time.time + (picnicLength);
+        endTime = Time.time + (picnicLength * picnicLengthMultiplier / 2);
         powerUp = "Picnic";
         StartCoroutine(spawnPicnic());
         adRespawn();

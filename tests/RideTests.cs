@@ -196,8 +196,13 @@ public class RideTests : World
 
         Touch(second);
         HitBy(second, "OnTriggerEnter");
-        Assert.True(player.coinCount == 20 && !second.activeSelf);
+        Assert.True(player.coinCount == 20 && !second.GetComponent<Renderer>().enabled);
         Assert.Equal(144, Active("coin(Clone)").Count(c => Y(c) >= 10 && Math.Abs(X(c) - X(second)) <= 13));
+        // The hidden bank still recycles its coins: one that falls below the screen is switched off.
+        GameObject fallen = Active("coin(Clone)").First(c => Y(c) >= 10);
+        fallen.transform.position = new Vector3(X(fallen), -20, 0);
+        Engine.Frame();
+        Assert.False(fallen.activeSelf);
         Clean();
     }
 
@@ -219,7 +224,8 @@ public class RideTests : World
         Assert.True(Music("picnicClip").isPlaying && !Music("picnicClip").mute && Music("ocean").mute);
         Ride(0.6f);
         Assert.Equal("picnicKaiAlt", cat.material.GetTexture("_MainTex").name);
-        Ride(11.2f);
+        // No step of the picnic shows the shop skin between two flashes.
+        Assert.DoesNotContain("regularKai", Enumerable.Range(0, 560).Select(_ => { Ride(0.02f); return cat.material.GetTexture("_MainTex").name; }).ToArray());
         Assert.True(Player.picnicPowerup && Player.chestPowerup);
         Ride(0.4f);
         Assert.False(Player.picnicPowerup || Player.chestPowerup || !Music("picnicClip").mute);
@@ -369,6 +375,51 @@ public class RideTests : World
         Level();
         Clean();
         Assert.All(Find<EnemyScript>().enemies, pool => Assert.Equal(3, pool.Count));
+        // A retry pools them again from the level's own list, which the run leaves whole.
+        Find<PauseMenuScript>().RetryButton();
+        Engine.Frames(2);
+        Assert.All(Find<EnemyScript>().enemies, pool => Assert.Equal(3, pool.Count));
+
+        // A hazard the level leaves out gets no pool and is skipped when its step enables it.
+        Build.Levels().Levels[4].Hazards = new[] { HazardType.Seagull, HazardType.Trash, HazardType.Dog, HazardType.Tornado, HazardType.Yodeler, HazardType.None };
+        Level();
+        Find<EnemyScript>().timetochange = 1;
+        Ride(7.3f);
+        Go((player.getDistanceTraveled() - 2) / 75 * 75 + 77.5f);
+        UnityEngine.Random.InitState(6);
+        Engine.Frame();
+        Clean();
+        Assert.Empty(Active("ufo"));
+    }
+
+    [Fact]
+    public void WaveGapsGrowFromTheLevelsOwnDensity()
+    {
+        Build.Levels().Levels[4].WaveDensity = 80;
+        Level();
+        PlatformScript platforms = Find<PlatformScript>();
+        platforms.timetochange = 1;
+        Ride(1.3f);
+        platforms.timetochange = 1000;
+        Ride(18);
+        // 90 gives gaps of 10 to 38.4; a fall back to 20 would keep every gap under 27.2.
+        float[] x = GameObject.FindGameObjectsWithTag("wave").Select(X).OrderBy(v => v).ToArray();
+        Assert.True(x.Skip(1).Zip(x, (b, a) => b - a).Max() > 28);
+        Clean();
+    }
+
+    [Fact]
+    public void AnEquippedSkinsBonusLengthensThePicnic()
+    {
+        PlayerPrefs.SetString("Gold Kai_equipped", "true");
+        Level();
+        Ride(5f);
+        Touch(Pooled("picnic"));
+        Ride(17.8f);
+        Assert.True(Player.picnicPowerup);
+        Ride(0.4f);
+        Assert.False(Player.picnicPowerup);
+        Clean();
     }
 
     [Fact]
