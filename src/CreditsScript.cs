@@ -135,11 +135,13 @@ public class CreditsScript : MonoBehaviour {
 			}
 		}
 
-		// Scrolling stops once the last credits piece has reached endPos height.
+		// Scrolling stops once the last credits piece has reached endPos height, and display then
+		// keeps it from starting again.
 		if(isFading) {
 			credits.transform.Translate(Vector3.up * speed * Time.deltaTime); //Translate the whole credits until they stop
 			if(creditsPieces[creditsPieces.Length - 1].transform.position.y >= endPos.transform.position.y) {
 				isFading = false;
+				display = creditsPieces.Length;
 			}
 		}
 	}

@@ -232,6 +232,9 @@ public class MenuTests : World
         Assert.True(last.position.y < 20);
         Engine.Run(7.5f);
         Assert.True(last.position.y >= 20);
+        float end = last.position.y;
+        Engine.Run(2f);
+        Assert.Equal(end, last.position.y);
         Assert.Empty(GUI.shown);
         credits.BackButton();
         Engine.Frame();
