@@ -570,6 +570,9 @@ public class ShopScript : MonoBehaviour {
     // Saves the shop items as well as the heroes (for equipped)-- Coins
     public void SaveGame() {
 
+        // Items won on the wheel are bought first, since their keys are overwritten below.
+        CheckWheelUnlocks();
+
         for (int i = 0; i < catArray.Length; i++) {
             string name = catArray[i].getName();
             bool inShop = catArray[i].getInShop();

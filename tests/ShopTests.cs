@@ -216,6 +216,8 @@ public class ShopTests : World
         wheel.exitWheel();
 
         MenuTests.Restart("LevelMap");
+        Engine.Pause(true);
+        MenuTests.Restart("LevelMap");
         shop = Find<ShopScript>();
         Find<LevelMapScript>().ShopButton();
         Engine.Frame();
