@@ -107,9 +107,9 @@ public class OptionsScript : MonoBehaviour
         optionsCanvas.SetActive(false);
         isOptionsOpen = false;
         Time.timeScale = 1;
-        // Only in scene index 2 is a HUD expected; elsewhere FindWithTag would find nothing to
-        // unpause.
-        if(Application.loadedLevel == 2)
+        // Only in scene index 1 (Game) is a HUD expected; elsewhere FindWithTag would find nothing
+        // to unpause.
+        if(Application.loadedLevel == 1)
         {
             GameObject.FindWithTag("HUD").GetComponent<hudScript>().setPauseState(false);
         }
@@ -137,7 +137,7 @@ public class OptionsScript : MonoBehaviour
         isOptionsOpen = false;
         Time.timeScale = 1;
 
-        // Here the HUD check uses scene index 1, unlike StartScreens, which uses 2.
+        // As in StartScreens, the HUD is looked for only in scene index 1 (Game).
         if (Application.loadedLevel == 1)
         {
             GameObject.FindWithTag("HUD").GetComponent<hudScript>().setPauseState(false);

@@ -204,7 +204,9 @@ public class MenuTests : World
         Assert.False(options.optionsOverlay.activeSelf);
 
         GameStateScript.isStory = false;
+        Find<hudScript>().PauseButton();
         options.StartScreens();
+        Assert.False(Find<hudScript>().getPauseState());
         Engine.Frame();
         Assert.Equal("LevelMap", Application.loadedLevelName);
         Assert.True(GameStateScript.isStory);
