@@ -8,6 +8,8 @@ public class RewardWheel : MonoBehaviour {
     //Tooltip for dev, explains how this variable works
     [Tooltip("Time the wheel spins before it begins to slow down")]
     public float timeUntilSlow = 2f;
+    // The editor's timeUntilSlow, kept so each spin's random change starts from it.
+    private float baseTimeUntilSlow;
 
     /*Stores the particle emmisions for the end of the spin, 
     stores the audio clips, stores the references to the audio source components, and stores a wheel timer*/
@@ -84,6 +86,7 @@ public class RewardWheel : MonoBehaviour {
     void Start () {
         //Stores the wheel's hinge joint 
         wheelJoint = theWheel.GetComponent<HingeJoint2D>();
+        baseTimeUntilSlow = timeUntilSlow;
     }//End of function
     
     // Update is called once per frame
@@ -197,7 +200,7 @@ public class RewardWheel : MonoBehaviour {
         wheelJoint.useMotor = true;
 
         //Randomizes the time before the wheel begins to slow down
-        timeUntilSlow += Random.Range(-1f, 1f);
+        timeUntilSlow = baseTimeUntilSlow + Random.Range(-1f, 1f);
 
         //Sets the wheel's angular drag value and the motor's speed to the editor-defined data
         theWheel.GetComponent<Rigidbody2D>().angularDrag = wheelAngularDrag;
