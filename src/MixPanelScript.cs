@@ -41,9 +41,9 @@ public class MixPanelScript : MonoBehaviour
         Mixpanel.SuperProperties.Remove("Date:First use");
         Mixpanel.SuperProperties.Add("Date:First use", PlayerPrefs.GetString("Date:First use"));
 
-        // Only the day of the month is stored, so the same day number in a later month counts as
-        // the same day and skips the count.
-        currentDay = System.DateTime.Today.Day;
+        // The day is stored as a count of days since year 1, so a launch on any later date differs
+        // from the stored day and goes on to the count.
+        currentDay = (System.DateTime.Today - System.DateTime.MinValue).Days;
         if (PlayerPrefs.GetInt("CurrentDay") != currentDay)
         {
             PlayerPrefs.SetInt("CurrentDay", currentDay);
