@@ -81,10 +81,12 @@ public class ShopScript : MonoBehaviour {
     // Update is called once per frame
     void Update() {
 
-        // Debugging
+        // Debugging, in the editor only
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.T)) {
             GameStateScript.AddCoinsToTotal(1000);
         }
+#endif
 
         // Check if the player pressed the back key
         if (Input.GetKeyDown(KeyCode.Escape)) {
@@ -378,6 +380,8 @@ public class ShopScript : MonoBehaviour {
 
     // Close the shop
     public void ShopCloseButton() {
+        // As with the back key, the next opening of the shop sends "Shop:Opened" again.
+        PlayerPrefs.SetInt("shop?", 0);
 
         // Load back into the game
         Application.LoadLevel("Game");
