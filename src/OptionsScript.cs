@@ -69,10 +69,9 @@ public class OptionsScript : MonoBehaviour
         scale = GameStateScript.scale;
         screenWidth = GameStateScript.screenWidth;
         screenHeight = GameStateScript.screenHeight;
-        // The height is the screen width times the border's aspect ratio, not the scaled texture
-        // height, so the box fills the width proportionally. A 400x300 border on a 1080-wide
-        // screen gives a height of 810.
-        optionsRect = new Rect((screenWidth - border_ui.width * scale.x) * 0.5f, (screenHeight - border_ui.height * scale.x) / 2, border_ui.width * scale.x, screenWidth * border_ui.height / border_ui.width);
+        // Width and height are the border's size scaled by scale.x, the same size the centring
+        // uses, so the box keeps its aspect and sits in the middle of the screen.
+        optionsRect = new Rect((screenWidth - border_ui.width * scale.x) * 0.5f, (screenHeight - border_ui.height * scale.x) / 2, border_ui.width * scale.x, border_ui.height * scale.x);
         popupRect = new Rect((screenWidth - resetPopup_ui.width * scale.x) * 0.5f, (screenHeight - resetPopup_ui.height * scale.x) / 2, resetPopup_ui.width * scale.x, resetPopup_ui.height * scale.x);
         isLoading = false;
     }
