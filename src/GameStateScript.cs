@@ -88,6 +88,9 @@ public class GameStateScript : MonoBehaviour, ILevelLoad {
 	}
 
 	void OnApplicationPause(bool pauseStatus) {
+		// The engine sends no resume message of its own: coming back from a pause is a resume.
+		if (!pauseStatus)
+			OnApplicationResume();
 		SaveState ();
 	}
 
