@@ -204,7 +204,9 @@ public class MenuTests : World
         Assert.False(options.optionsOverlay.activeSelf);
 
         GameStateScript.isStory = false;
+        Find<hudScript>().PauseButton();
         options.StartScreens();
+        Assert.False(Find<hudScript>().getPauseState());
         Engine.Frame();
         Assert.Equal("LevelMap", Application.loadedLevelName);
         Assert.True(GameStateScript.isStory);
@@ -232,6 +234,9 @@ public class MenuTests : World
         Assert.True(last.position.y < 20);
         Engine.Run(7.5f);
         Assert.True(last.position.y >= 20);
+        float end = last.position.y;
+        Engine.Run(2f);
+        Assert.Equal(end, last.position.y);
         Assert.Empty(GUI.shown);
         credits.BackButton();
         Engine.Frame();
