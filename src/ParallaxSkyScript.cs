@@ -93,6 +93,8 @@ public class ParallaxSkyScript : MonoBehaviour, ILevelLoad
     {
         skyImage = level.SkySprite;
         player = GameObject.FindGameObjectWithTag("Player");
+        // A later load replaces the previous sky and its tiles.
+        if (skyParent != null) Destroy(skyParent);
         skyParent = new GameObject();
         skyParent.name = "MotherSky";
         cellNum = 3;
