@@ -92,6 +92,9 @@ public class ParallaxBGScript : MonoBehaviour, ILevelLoad {
         }
 
         cellNum = 5;
+        // A later load replaces the previous holder and its cells, and starts the ring at cell 0.
+        if (sceneryGrandParent != null) Destroy(sceneryGrandParent);
+        leftMostCell = 0;
         sceneryGrandParent = new GameObject();
         sceneryGrandParent.name = "MScene Layer: " + (layer + 1);
         sceneryParent = new GameObject();

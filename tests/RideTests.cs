@@ -417,6 +417,17 @@ public class RideTests : World
         // Each layer recycles its left cell once its scroll passes 57.8 units (about 74 s).
         Ride(60, () => layers[0].localPosition.x < -58f);
         Assert.All(layers, t => Near(t.GetChild(4).position.x + 40, t.GetChild(0).position.x, 0.01f));
+
+        // A second level load rebuilds the scenery in place of the old, and the new ring recycles from its cell 0.
+        Level level = Find<LevelEditor>().Container.Levels[4];
+        foreach (MonoBehaviour s in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
+            if (s is ParallaxBGScript || s is ParallaxSkyScript) ((ILevelLoad)s).OnLevelLoad(level);
+        Engine.Frame();
+        Assert.Equal(new[] { 3, 5, 1, 9 }, new[] { "MScene", "background cell", "MotherSky", "sky cell" }.Select(n => Active(n).Length));
+        layers = layers.Select(t => GameObject.Find(t.name).transform).ToArray();
+        Find<PowerupScript>().enabled = false;   // this long ride is about the scenery, not the powerups
+        Ride(80, () => layers[0].localPosition.x < -58f);
+        Assert.All(layers, t => Near(t.GetChild(4).position.x + 40, t.GetChild(0).position.x, 0.01f));
         Clean();
     }
 
