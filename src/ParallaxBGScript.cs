@@ -46,7 +46,8 @@ public class ParallaxBGScript : MonoBehaviour, ILevelLoad {
     /// <param name="_camLeft"></param>
     void MoveCells(float _camLeft) {
         //move scene begins -----------------------------------
-        if (scenery[leftMostCell].transform.position.x <= _camLeft - tileWidth * 2) {
+        // A layer with speed 0 does not scroll, so it needs no recycling (its line would be infinite).
+        if (speed > 0 && scenery[leftMostCell].transform.position.x <= _camLeft - tileWidth * 2) {
             //edit the x value of the background scene cell
             scenery[leftMostCell].transform.position = new Vector3(scenery[(leftMostCell + cellNum - 1) % cellNum].transform.position.x + tileWidth,
                 scenery[leftMostCell].transform.position.y, scenery[leftMostCell].transform.position.z);
