@@ -12,6 +12,7 @@ public class CameraScript : MonoBehaviour
     private int currentLevel;
     private bool isStopped;
     private bool needToZoom;
+    private bool isZooming;
     private float waveGapFix;
     private float camAspect;
     private float aspectFix;
@@ -100,10 +101,10 @@ public class CameraScript : MonoBehaviour
         {
             needToZoom = true;
         }
-        // Starts a coroutine every fixed step until the first one clears needToZoom, so several
-        // may run at once.
-        if (!Player.gliding && needToZoom)
+        // Starts one coroutine once the glide ends; it clears needToZoom when the zoom is done.
+        if (!Player.gliding && needToZoom && !isZooming)
         {
+            isZooming = true;
             StartCoroutine(ZoomFromGlide());
         }
         if (!Player.gliding && !needToZoom)
@@ -129,6 +130,7 @@ public class CameraScript : MonoBehaviour
             yield return null;
         }
         needToZoom = false;
+        isZooming = false;
     }
 
     /// <summary>

@@ -234,6 +234,10 @@ public class RideTests : World
         Near(CamX - 5, At.x, 0.5f);
         Engine.Run(7.1f);
         Assert.False(Player.gliding || player.glider.activeSelf || !Body.useGravity);
+        // The camera then zooms out by one unit a second.
+        float size = Cam.orthographicSize;
+        Engine.Run(0.5f);
+        Near(size + 0.5f, Cam.orthographicSize, 0.02f);
 
         Ride(1f);
         Touch(Pooled("rocket"));
