@@ -72,12 +72,16 @@ public class ForegroundScript : MonoBehaviour, ILevelLoad {
 
 		if (leftMostFront.transform.position.x < left - width*.25f){
 			foregroundListFront.RemoveAt(0);
-			foregroundListFrontLower.RemoveAt(0);
 			leftMostFront.transform.Translate(foregroundListFront.Count*11,0,0);
-			leftMostFrontLower.transform.Translate(foregroundListFrontLower.Count*11,0,0);
 			leftMostFront.transform.SetParent(parent.transform);
-			leftMostFrontLower.transform.SetParent(parent.transform);
 			foregroundListFront.Add(leftMostFront);
+		}
+
+		// The lower band moves faster than the front one, so it recycles on its own.
+		if (leftMostFrontLower.transform.position.x < left - width*.25f){
+			foregroundListFrontLower.RemoveAt(0);
+			leftMostFrontLower.transform.Translate(foregroundListFrontLower.Count*11,0,0);
+			leftMostFrontLower.transform.SetParent(parent.transform);
 			foregroundListFrontLower.Add(leftMostFrontLower);
 		}
 

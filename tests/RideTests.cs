@@ -421,6 +421,9 @@ public class RideTests : World
         // Each layer recycles its left cell once its scroll passes 57.8 units (about 74 s).
         Ride(60, () => layers[0].localPosition.x < -58f);
         Assert.All(layers, t => Near(t.GetChild(4).position.x + 40, t.GetChild(0).position.x, 0.01f));
+        // The faster lower ocean band recycles its own left tile too.
+        width = Right - Left;
+        Assert.All(Active("ocean ").Where(o => Y(o) < -10), o => Assert.True(X(o) > Left - width * 0.25f - 1));
 
         // A second level load rebuilds the scenery in place of the old, and the new ring recycles from its cell 0.
         Level level = Find<LevelEditor>().Container.Levels[4];
