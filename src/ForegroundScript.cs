@@ -63,16 +63,17 @@ public class ForegroundScript : MonoBehaviour, ILevelLoad {
 		leftMostFront = (GameObject)foregroundListFront[0];
 		leftMostFrontLower = (GameObject)foregroundListFrontLower[0];
 	
+		// A recycled tile goes one spacing past the last one; Count is taken after the removal, hence the +1.
 		if (leftMost.transform.position.x < left - width*.25f){
 			foregroundList.RemoveAt(0);
-			leftMost.transform.Translate(foregroundList.Count*5,0,0);
+			leftMost.transform.Translate((foregroundList.Count+1)*5,0,0);
 			leftMost.transform.SetParent(parent.transform);
 			foregroundList.Add(leftMost);
 		}
 
 		if (leftMostFront.transform.position.x < left - width*.25f){
 			foregroundListFront.RemoveAt(0);
-			leftMostFront.transform.Translate(foregroundListFront.Count*11,0,0);
+			leftMostFront.transform.Translate((foregroundListFront.Count+1)*11,0,0);
 			leftMostFront.transform.SetParent(parent.transform);
 			foregroundListFront.Add(leftMostFront);
 		}
@@ -80,7 +81,7 @@ public class ForegroundScript : MonoBehaviour, ILevelLoad {
 		// The lower band moves faster than the front one, so it recycles on its own.
 		if (leftMostFrontLower.transform.position.x < left - width*.25f){
 			foregroundListFrontLower.RemoveAt(0);
-			leftMostFrontLower.transform.Translate(foregroundListFrontLower.Count*11,0,0);
+			leftMostFrontLower.transform.Translate((foregroundListFrontLower.Count+1)*11,0,0);
 			leftMostFrontLower.transform.SetParent(parent.transform);
 			foregroundListFrontLower.Add(leftMostFrontLower);
 		}
