@@ -264,6 +264,7 @@ public class GameMusicScript : MonoBehaviour, ILevelLoad {
 		if ((int)LevelMusicTheme == 0){
 			levelMusic.volume = .35f;
 		}
+		else levelMusic.volume = 1;
 	}
 
 	private void OnEnable() {
