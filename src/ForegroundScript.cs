@@ -138,6 +138,11 @@ public class ForegroundScript : MonoBehaviour, ILevelLoad {
 	}
 
 	public void StartActions(){
+		// A later level load replaces the previous ocean and its tiles.
+		if (parent != null) Destroy(parent);
+		foregroundList.Clear();
+		foregroundListFront.Clear();
+		foregroundListFrontLower.Clear();
 		parent = new GameObject();
 		parent.name = "Ocean Parent";
 		ChooseColors ();

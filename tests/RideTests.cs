@@ -429,8 +429,10 @@ public class RideTests : World
         Level level = Find<LevelEditor>().Container.Levels[4];
         foreach (MonoBehaviour s in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
             if (s is ParallaxBGScript || s is ParallaxSkyScript) ((ILevelLoad)s).OnLevelLoad(level);
+        Find<ForegroundScript>().StartActions();   // as the wave controller's level load does
         Engine.Frame();
-        Assert.Equal(new[] { 3, 5, 1, 9 }, new[] { "MScene", "background cell", "MotherSky", "sky cell" }.Select(n => Active(n).Length));
+        Assert.Equal(new[] { 3, 5, 1, 9, 1, 44 },
+            new[] { "MScene", "background cell", "MotherSky", "sky cell", "Ocean Parent", "ocean " }.Select(n => Active(n).Length));
         layers = layers.Select(t => GameObject.Find(t.name).transform).ToArray();
         Find<PowerupScript>().enabled = false;   // this long ride is about the scenery, not the powerups
         Ride(80, () => layers[0].localPosition.x < -58f);
