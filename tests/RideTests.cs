@@ -240,6 +240,10 @@ public class RideTests : World
         Near(CamX - 5, At.x, 0.5f);
         Engine.Run(7.1f);
         Assert.False(Player.gliding || player.glider.activeSelf || !Body.useGravity);
+        // The camera then zooms out by one unit a second.
+        float size = Cam.orthographicSize;
+        Engine.Run(0.5f);
+        Near(size + 0.5f, Cam.orthographicSize, 0.02f);
 
         Ride(1f);
         Touch(Pooled("rocket"));
@@ -467,6 +471,22 @@ public class RideTests : World
 
         // Each layer recycles its left cell once its scroll passes 57.8 units (about 74 s).
         Ride(60, () => layers[0].localPosition.x < -58f);
+        Assert.All(layers, t => Near(t.GetChild(4).position.x + 40, t.GetChild(0).position.x, 0.01f));
+        // The faster lower ocean band recycles its own left tile too.
+        width = Right - Left;
+        Assert.All(Active("ocean ").Where(o => Y(o) < -10), o => Assert.True(X(o) > Left - width * 0.25f - 1));
+
+        // A second level load rebuilds the scenery in place of the old, and the new ring recycles from its cell 0.
+        Level level = Find<LevelEditor>().Container.Levels[4];
+        foreach (MonoBehaviour s in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
+            if (s is ParallaxBGScript || s is ParallaxSkyScript) ((ILevelLoad)s).OnLevelLoad(level);
+        Find<ForegroundScript>().StartActions();   // as the wave controller's level load does
+        Engine.Frame();
+        Assert.Equal(new[] { 3, 5, 1, 9, 1, 44 },
+            new[] { "MScene", "background cell", "MotherSky", "sky cell", "Ocean Parent", "ocean " }.Select(n => Active(n).Length));
+        layers = layers.Select(t => GameObject.Find(t.name).transform).ToArray();
+        Find<PowerupScript>().enabled = false;   // this long ride is about the scenery, not the powerups
+        Ride(80, () => layers[0].localPosition.x < -58f);
         Assert.All(layers, t => Near(t.GetChild(4).position.x + 40, t.GetChild(0).position.x, 0.01f));
         Clean();
     }
