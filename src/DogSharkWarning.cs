@@ -32,9 +32,9 @@ public class DogSharkWarning : MonoBehaviour {
 		// Once the warning is 15% of a screen width past the right edge, it hands off to its enemy
 		// and destroys itself.
 		if (transform.position.x > screenWorldRightX + screenWorldWidth * 0.15f) {
-			// Assumes currentEnemy is at the front of its list. It is put back at the end so the
-			// list order stays in step with recycling.
-			enemyScript.enemies[spawnType].RemoveAt(0);
+			// currentEnemy is taken from wherever recycling has moved it in its list, and put back
+			// at the end so the list order stays in step with recycling.
+			enemyScript.enemies[spawnType].Remove(currentEnemy);
 
 			// The gap is drawn from seaGullGap±1 and tripled, for example 4 becomes 9..15.
 			float randSeaGullGap = Random.Range (seaGullGap - 1.0f, seaGullGap + 1.0f) * 3f;

@@ -285,8 +285,12 @@ public class RideTests : World
         GameObject dog = warning.currentEnemy;
         Assert.InRange(X(warning.gameObject) - Left, -25.5f, -24f);
         Assert.False(dog.activeSelf);
+        GameObject earlier = (GameObject)enemies.enemies[(int)HazardType.Dog][2];
+        earlier.SetActive(true);
+        earlier.transform.position = new Vector3(X(earlier), -20, 0);   // an earlier dog falls out of view while the warning runs
         Ride(6, () => warning == null);
         Assert.True(dog.activeSelf && X(dog) > Right);
+        Assert.Equal(3, enemies.enemies[(int)HazardType.Dog].ToArray().Distinct().Count());
         Ride(6, () => dog.GetComponent<Rigidbody>().velocity.y > 0);
         Assert.Equal("chomp", Anim(dog));
         Assert.InRange(X(dog), Left, Left + (Right - Left) * 0.6f);
