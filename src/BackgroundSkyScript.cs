@@ -51,11 +51,9 @@ public class BackgroundSkyScript : MonoBehaviour
         Vector3 camLeftMost = cam.ScreenToWorldPoint(new Vector3(0, cam.pixelHeight));
 
         float camRightest = camRightMost[0];
-        // camTop holds the bottom-right corner's y and camBottom the top-left's y, so the vertical
-        // checks compare against these swapped corners.
-        float camTop = camRightMost[1];
+        float camBottom = camRightMost[1];
         float camLeftest = camLeftMost[0];
-        float camBottom = camLeftMost[1];
+        float camTop = camLeftMost[1];
 
         int middle = sky.GetLength(0) / 2;
 
@@ -64,9 +62,9 @@ public class BackgroundSkyScript : MonoBehaviour
         Vector3 secondTileLeft = sky[middle, middle].transform.position + new Vector3(-tileWidth / 2, tileHeight / 2, 0);
 
         float rightborder = secondTileRight[0];
-        float upperborder = secondTileRight[1];
+        float lowerborder = secondTileRight[1];
         float leftborder = secondTileLeft[0];
-        float lowerborder = secondTileLeft[1];
+        float upperborder = secondTileLeft[1];
 
         // Each check moves the grid by at most one tile per step; a camera faster than one tile
         // per step would outrun it.
@@ -74,7 +72,7 @@ public class BackgroundSkyScript : MonoBehaviour
         {
             shiftCells(1, 0);
         }
-        if ((camTop < upperborder))
+        if ((camBottom < lowerborder))
         {
             shiftCells(0, -1);
         }
@@ -82,7 +80,7 @@ public class BackgroundSkyScript : MonoBehaviour
         {
             shiftCells(-1, 0);
         }
-        if ((camBottom > lowerborder))
+        if ((camTop > upperborder))
         {
             shiftCells(0, 1);
         }

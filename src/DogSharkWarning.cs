@@ -16,14 +16,13 @@ public class DogSharkWarning : MonoBehaviour {
 
 	void Update() {
 
-		// The y values are swapped, so topRight really gives the lower-right corner and bottomLeft
-		// the upper-left; only their x values are used for width.
-		Vector3 topRightPosition = cam.ScreenToWorldPoint(new Vector3(cam.pixelWidth, 0, 0));
-		Vector3 bottomLeftPosition = cam.ScreenToWorldPoint(new Vector3(0, cam.pixelHeight, 0));
+		// Only the corners' x values are used, for the width.
+		Vector3 bottomRightPosition = cam.ScreenToWorldPoint(new Vector3(cam.pixelWidth, 0, 0));
+		Vector3 topLeftPosition = cam.ScreenToWorldPoint(new Vector3(0, cam.pixelHeight, 0));
 		
-		float screenWorldRightX = topRightPosition[0];
-		float screenWorldLeftX = bottomLeftPosition[0];
-		float botY = bottomLeftPosition [1];
+		float screenWorldRightX = bottomRightPosition[0];
+		float screenWorldLeftX = topLeftPosition[0];
+		float topY = topLeftPosition [1];
 		float screenWorldWidth = Mathf.Abs (screenWorldRightX - screenWorldLeftX);
 
 		float moveSpeed = 36f * Time.deltaTime;

@@ -31,11 +31,11 @@ public class DogsharkScript : MonoBehaviour {
 
 	void FixedUpdate() {
 
-		Vector3 topRightPosition = cam.ScreenToWorldPoint(new Vector3(cam.pixelWidth, 0, 0));
-		Vector3 bottomLeftPosition = cam.ScreenToWorldPoint(new Vector3(0, cam.pixelHeight, 0));
+		Vector3 bottomRightPosition = cam.ScreenToWorldPoint(new Vector3(cam.pixelWidth, 0, 0));
+		Vector3 topLeftPosition = cam.ScreenToWorldPoint(new Vector3(0, cam.pixelHeight, 0));
 		
-		float screenWorldRightX = topRightPosition[0];
-		float screenWorldLeftX = bottomLeftPosition[0];
+		float screenWorldRightX = bottomRightPosition[0];
+		float screenWorldLeftX = topLeftPosition[0];
 		float screenWorldWidth = Mathf.Abs (screenWorldRightX - screenWorldLeftX);
 	
 		// While swimming at rest, the body is kinematic and drifts right 0.1 per step, held at y

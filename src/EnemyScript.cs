@@ -92,17 +92,17 @@ public class EnemyScript : MonoBehaviour, ILevelLoad {
 		
 					// Screen corners in world space; the check below uses only their x values to
 					// find the visible width.
-					Vector3 rightTop = cam.ScreenToWorldPoint (new Vector3 (cam.pixelWidth, 0f, 0f));
-					Vector3 leftBottom = cam.ScreenToWorldPoint (new Vector3 ( 0f, cam.pixelHeight, 0f));
+					Vector3 bottomRight = cam.ScreenToWorldPoint (new Vector3 (cam.pixelWidth, 0f, 0f));
+					Vector3 topLeft = cam.ScreenToWorldPoint (new Vector3 ( 0f, cam.pixelHeight, 0f));
 		
-					float bottomRightX = rightTop [0];
-					float bottomLeftX = leftBottom [0];
+					float bottomRightX = bottomRight [0];
+					float topLeftX = topLeft [0];
 
-					float distX = Mathf.Abs (bottomRightX - bottomLeftX);
+					float distX = Mathf.Abs (bottomRightX - topLeftX);
 				
 					// Off-screen means more than 1.5 screen widths left of the view's left edge,
 					// or fallen below y = -10.
-					if (enemy.transform.position.x < (bottomLeftX - distX * 1.5) || enemy.transform.position.y < -10) {
+					if (enemy.transform.position.x < (topLeftX - distX * 1.5) || enemy.transform.position.y < -10) {
 						if (enemy.activeInHierarchy) {
 							enemy.SetActive (false);
 							// Moving the object to the front returns it to the reusable end of the
@@ -129,15 +129,15 @@ public class EnemyScript : MonoBehaviour, ILevelLoad {
 			return;
 
 
-		Vector3 rightTop = cam.ScreenToWorldPoint (new Vector3 (cam.pixelWidth, 0f, 0f));
-		Vector3 leftBottom = cam.ScreenToWorldPoint (new Vector3 ( 0f, cam.pixelHeight, 0f));
+		Vector3 bottomRight = cam.ScreenToWorldPoint (new Vector3 (cam.pixelWidth, 0f, 0f));
+		Vector3 topLeft = cam.ScreenToWorldPoint (new Vector3 ( 0f, cam.pixelHeight, 0f));
 
 		
-		float bottomRightX = rightTop[0];
-		float bottomLeftX = leftBottom[0];
-		float bottomLeftY = leftBottom[1];
+		float bottomRightX = bottomRight[0];
+		float topLeftX = topLeft[0];
+		float topLeftY = topLeft[1];
 
-		float distX = Mathf.Abs (bottomRightX - bottomLeftX);
+		float distX = Mathf.Abs (bottomRightX - topLeftX);
 
 
 
@@ -180,7 +180,7 @@ public class EnemyScript : MonoBehaviour, ILevelLoad {
 				// still reactivated without being repositioned.
 				if(GameObject.Find("animated dogshark prefab(Clone)") == null && GameObject.Find("DogEnemy")==null)
 				{
-					GameObject dog = (GameObject)Instantiate(dogWarning, new Vector3(bottomLeftX-25,-9f,0),Quaternion.identity);
+					GameObject dog = (GameObject)Instantiate(dogWarning, new Vector3(topLeftX-25,-9f,0),Quaternion.identity);
 					dog.GetComponent<CapsuleCollider>().enabled = false;
 					dog.GetComponent<DogsharkScript>().enabled = false;
 					dog.GetComponent<Rigidbody>().useGravity = false;

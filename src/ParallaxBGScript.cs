@@ -33,10 +33,10 @@ public class ParallaxBGScript : MonoBehaviour, ILevelLoad {
         int _middle = scenery.Length / 2;
         float z_lowerBound = scenery[_middle].transform.position.x - (tileWidth / 2);
         float z_upperBound = scenery[_middle].transform.position.x + (tileWidth / 2);
-        float camLeft = cam.ScreenToWorldPoint(new Vector3(cam.pixelWidth, 0)).x * (1 / speed);
-        float camRight = cam.ScreenToWorldPoint(new Vector3(0, cam.pixelHeight)).x * (1 / speed);
+        float camRight = cam.ScreenToWorldPoint(new Vector3(cam.pixelWidth, 0)).x * (1 / speed);
+        float camLeft = cam.ScreenToWorldPoint(new Vector3(0, cam.pixelHeight)).x * (1 / speed);
 
-        MoveCells(camRight);
+        MoveCells(camLeft);
         levelChange();
     }
 

@@ -46,16 +46,16 @@ public class ParallaxSkyScript : MonoBehaviour, ILevelLoad
     }
 
     /// <summary>
-    /// Column 0's bottom tile becomes the reference; the old bottom row moves above the top row,
+    /// Column 0's top tile becomes the reference; the old bottom row moves above the top row,
     /// then two swaps reorder the rows to bottom, middle, top.
     /// </summary>
     void ShiftBottomToTop()
     {
-        Vector3 topRight = sky[0, 2].transform.position;
+        Vector3 topLeft = sky[0, 2].transform.position;
         for (int i = 0; i < cellNum; i++)
         {
             // Places tiles from column 0's x, assuming columns sit one tile apart left to right.
-            sky[i, 0].transform.position = new Vector3(topRight.x + i * tileWidth, topRight.y + tileHeight, topRight.z);
+            sky[i, 0].transform.position = new Vector3(topLeft.x + i * tileWidth, topLeft.y + tileHeight, topLeft.z);
         }
         SwapRow(ref sky, 2, 0);
         SwapRow(ref sky, 1, 0);

@@ -71,12 +71,12 @@ public class PlatformScript : MonoBehaviour, ILevelLoad
             counter = 0;
         }
 
-        Vector3 topRight = cam.ScreenToWorldPoint(new Vector3(cam.pixelWidth, 0));
-        Vector3 bottomLeft = cam.ScreenToWorldPoint(new Vector3(0, cam.pixelHeight));
-        camRight = topRight[0];
-        camBottom = topRight[1];
-        camLeft = bottomLeft[0];
-        camTop = bottomLeft[1];
+        Vector3 bottomRight = cam.ScreenToWorldPoint(new Vector3(cam.pixelWidth, 0));
+        Vector3 topLeft = cam.ScreenToWorldPoint(new Vector3(0, cam.pixelHeight));
+        camRight = bottomRight[0];
+        camBottom = bottomRight[1];
+        camLeft = topLeft[0];
+        camTop = topLeft[1];
 
         float width = Mathf.Abs(camRight - camLeft);
 

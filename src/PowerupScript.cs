@@ -42,16 +42,16 @@ public class PowerupScript : MonoBehaviour, ILevelLoad {
 			if(hasSpawnedPowerup[type]){ //Collectible is present in level
 				for(int i = 0; i < powerups[type].Count; i++){
 					GameObject currPowerup = (GameObject)powerups[type][i];
-					Vector3 bottom_left, bottom_right;
-					bottom_left = cam.ScreenToWorldPoint(new Vector3 (0, cam.pixelHeight));
+					Vector3 top_left, bottom_right;
+					top_left = cam.ScreenToWorldPoint(new Vector3 (0, cam.pixelHeight));
 					bottom_right = cam.ScreenToWorldPoint(new Vector3 (cam.pixelWidth, 0));
 					// ScreenToWorldPoint on the bottom-right corner gives the right edge of the
-					// screen. The names left and right are swapped against what they hold.
-					float left = bottom_right[0];
-					float right = bottom_left[0];
+					// screen.
+					float right = bottom_right[0];
+					float left = top_left[0];
 					float bottom = bottom_right[1];
-					float screenWidth = Mathf.Abs(left - right);
-					if((currPowerup.transform.position.x < right - screenWidth*1.5 || 
+					float screenWidth = Mathf.Abs(right - left);
+					if((currPowerup.transform.position.x < left - screenWidth*1.5 || 
 					   currPowerup.transform.position.y < bottom) && currPowerup.activeInHierarchy ) {
 						currPowerup.SetActive (false);
 						powerups[type].RemoveAt(i);
@@ -83,12 +83,12 @@ public class PowerupScript : MonoBehaviour, ILevelLoad {
 	void generatePowerups(int spawnType){
 		// The chest type is never spawned from the pool.
 		if(spawnType == (int) PowerUpType.CHEST) return;
-		Vector3 bottom_left, bottom_right;
-		bottom_left = cam.ScreenToWorldPoint(new Vector3 (0, cam.pixelHeight));
+		Vector3 top_left, bottom_right;
+		top_left = cam.ScreenToWorldPoint(new Vector3 (0, cam.pixelHeight));
 		bottom_right = cam.ScreenToWorldPoint(new Vector3 (cam.pixelWidth, 0));
-		float left = bottom_right[0];
-		float right = bottom_left[0];
-		float screenWidth = Mathf.Abs(left - right);
+		float right = bottom_right[0];
+		float left = top_left[0];
+		float screenWidth = Mathf.Abs(right - left);
 		// Takes the front entry, which is an inactive one when recycling has kept up. After it is
 		// placed, it is appended to the back.
 		GameObject powerup = (GameObject) powerups[spawnType][0];
@@ -102,7 +102,7 @@ public class PowerupScript : MonoBehaviour, ILevelLoad {
 			firstPowerup = false;
 		}
 		
-		powerup.transform.position = new Vector3(left + randomX, randomY, 0);
+		powerup.transform.position = new Vector3(right + randomX, randomY, 0);
 		if(spawnType == 0){
 			((Animation)powerup.GetComponent("Animation")).Play ("idle");
 		}

@@ -34,14 +34,14 @@ public class YodelScript : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		Vector3 rightTop = cam.ScreenToWorldPoint (new Vector3 (cam.pixelWidth, 0f, 0f));
-		Vector3 leftBottom = cam.ScreenToWorldPoint (new Vector3 ( 0f, cam.pixelHeight, 0f));
+		Vector3 bottomRight = cam.ScreenToWorldPoint (new Vector3 (cam.pixelWidth, 0f, 0f));
+		Vector3 topLeft = cam.ScreenToWorldPoint (new Vector3 ( 0f, cam.pixelHeight, 0f));
 		
-		float bottomRightX = rightTop[0];
-		float bottomLeftX = leftBottom[0];
-		float bottomLeftY = leftBottom[1];
+		float bottomRightX = bottomRight[0];
+		float topLeftX = topLeft[0];
+		float topLeftY = topLeft[1];
 
-		float distX = Mathf.Abs (bottomRightX - bottomLeftX);
+		float distX = Mathf.Abs (bottomRightX - topLeftX);
 
 		// hasYodelPlayed resets once off to the right, so a recycled yodeler yodels again.
 		if (transform.position.x < bottomRightX) {
@@ -56,14 +56,14 @@ public class YodelScript : MonoBehaviour {
 		}
 
 		if (transform.position.x < player.transform.position.x && !isRocksGenerated) {
-			if (transform.position.x > bottomLeftX) { //Only generate rocks if inside visible area
+			if (transform.position.x > topLeftX) { //Only generate rocks if inside visible area
 				isRocksGenerated = true;
 				for (int i = 0; i < rocks.Length; i++) {
 					GameObject rock = rocks[i];
 					float newRockGap = Random.Range(rockGap-1,rockGap+1)*2.0f;
 					// The rock appears between 0.9 and 1.05 screen widths from the left edge, at
-					// the screen's bottom edge in world y.
-					rocks[i].transform.position = new Vector3(Random.Range(bottomLeftX + distX*0.9f, bottomLeftX+distX*1.05f), bottomLeftY, 0);
+					// the screen's top edge in world y.
+					rocks[i].transform.position = new Vector3(Random.Range(topLeftX + distX*0.9f, topLeftX+distX*1.05f), topLeftY, 0);
 					rocks[i].SetActive (true);
 					rocks[i].GetComponent<RocksScript>().resetRocks();
 				}
