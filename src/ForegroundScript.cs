@@ -172,14 +172,14 @@ public class ForegroundScript : MonoBehaviour, ILevelLoad {
 		tempList.Clear();
 		for(int i = 0; i < oldList.Count; i++){
 
-			GameObject tempChange = (GameObject)oldList[i];
-			if(tempChange.GetComponent<SpriteRenderer>().sprite.name != spriteref.GetComponent<SpriteRenderer>().sprite.name){
-				if(tempChange.transform.position.x > camRight + camWidth*0.15f){
-					tempChange.GetComponent<SpriteRenderer>().sprite=spriteref.GetComponent<SpriteRenderer>().sprite;
+			GameObject wave = (GameObject)oldList[i];
+			if(wave.GetComponent<SpriteRenderer>().sprite.name != spriteref.GetComponent<SpriteRenderer>().sprite.name){
+				if(wave.transform.position.x > camRight + camWidth*0.15f){
+					wave.GetComponent<SpriteRenderer>().sprite=spriteref.GetComponent<SpriteRenderer>().sprite;
 				}
 			}
 			
-			tempList.Add(tempChange);
+			tempList.Add(wave);
 		}
 		return tempList;
 	}

@@ -33,15 +33,15 @@ public class GameMusicScript : MonoBehaviour, ILevelLoad {
 
 	public static bool musicFading = false;
 
-	static GameMusicScript musicState;
+	static GameMusicScript instance;
 
 	void Awake () {
-		if(musicState) {
+		if(instance) {
 			Destroy(gameObject);
 		}
 		else {
 			Debug.Log ("music flag");
-			musicState = this;
+			instance = this;
 			DontDestroyOnLoad(gameObject);
 		}
 

@@ -230,8 +230,8 @@ public class GameStateScript : MonoBehaviour, ILevelLoad {
 
 	public void setIsPlaying(bool newState) {
 		if(!newState && isPlaying) {
-			int num = Random.Range (0,100);
-			if(num == 0) {
+			int roll = Random.Range (0,100);
+			if(roll == 0) {
 				message = "Poop.";
 			} else if(PlayerPrefs.GetInt("currentscore") < PlayerPrefs.GetInt("bestscore")) {
 				message = badPuns[Random.Range (0,badPuns.Length)];

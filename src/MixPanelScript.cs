@@ -165,14 +165,14 @@ public class MixPanelScript : MonoBehaviour
 		});
     }
 
-    public static void AddSuperProperties(string propertyOne, string propertyTwo)
+    public static void AddSuperProperties(string propertyName, string propertyValue)
     {
-        Mixpanel.SuperProperties.Add(propertyOne, propertyTwo);
+        Mixpanel.SuperProperties.Add(propertyName, propertyValue);
     }
 
-    public static void RemoveSuperProperties(string propertyOne)
+    public static void RemoveSuperProperties(string propertyName)
     {
-        Mixpanel.SuperProperties.Remove(propertyOne);
+        Mixpanel.SuperProperties.Remove(propertyName);
     }
 
     public static void Shares(int shares)

@@ -189,10 +189,9 @@ public class Player : MonoBehaviour {
 		{
 			powerUp = "none";
 			
-			int start = 0;
-			start = PlayerPrefs.GetInt("Started");
-			start = start + 1;
-			PlayerPrefs.SetInt ("Started", start);
+			int startedCount = PlayerPrefs.GetInt("Started");
+			startedCount = startedCount + 1;
+			PlayerPrefs.SetInt ("Started", startedCount);
 			PlayerPrefs.SetString ("CurrentLevel", (GameStateScript.currentLevel+1).ToString());
 			MixPanelScript.GameStarted (PlayerPrefs.GetInt("Started"));
 			if(gameObject.GetComponent<TextureScript>().GetCurrentSkin() == null && gameObject.GetComponent<TextureScript>().GetCurrentHat() == null)
@@ -435,12 +434,12 @@ public class Player : MonoBehaviour {
 		}
 	}
 	
-	void OnTriggerEnter(Collider collision) {
-		GameObject go = collision.gameObject;
+	void OnTriggerEnter(Collider other) {
+		GameObject go = other.gameObject;
 		if (go.CompareTag("coin")) {
 			// Disables the trigger before deactivating so the same coin cannot fire another enter
 			// event this step.
-			collision.enabled = false;
+			other.enabled = false;
 
 			go.SetActive(false);
 			if (GameStateScript.isSFX) {
@@ -823,10 +822,9 @@ public class Player : MonoBehaviour {
 		else
 			MixPanelScript.GameFailed (returnGoalTypeName(), (int)(Time.time - timer), coinCount, PlayerPrefs.GetString("CurrentLevel"), "Failed", GameObject.FindWithTag("GameController").GetComponent<GameStateScript>().amount, returnRequirements(), powerUp, gameObject.GetComponent<TextureScript>().GetCurrentSkin(), gameObject.GetComponent<TextureScript>().GetCurrentHat(), PlayerKilledBy);
 		
-		int f = 0;
-		f = PlayerPrefs.GetInt("Failed");
-		f = f + 1;
-		PlayerPrefs.SetInt ("Failed", f);
+		int failedCount = PlayerPrefs.GetInt("Failed");
+		failedCount = failedCount + 1;
+		PlayerPrefs.SetInt ("Failed", failedCount);
 		
 		MixPanelScript.GameFailed(PlayerPrefs.GetInt("Failed"));
 

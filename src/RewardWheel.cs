@@ -312,20 +312,20 @@ public class RewardWheel : MonoBehaviour {
     /// </summary>
     static void multiplyCoins(int multiply)
     {
-        //Initializes the variables for finding the earned coins and the coin total
-        int coinsEarned = 0, coinTotal = 0;
+        //Initializes the variables for the earned coins and the level's coins
+        int coinsEarned = 0, levelCoins = 0;
 
-        //Initializes the variable for finding the player
-        coinTotal = GameObject.FindWithTag("Player").GetComponent<Player>().getCoinCount();
+        //Finds the coins collected in this level
+        levelCoins = GameObject.FindWithTag("Player").GetComponent<Player>().getCoinCount();
 
         //Finds the multiplied coin amount
-        coinsEarned = coinTotal * multiply;
+        coinsEarned = levelCoins * multiply;
 
         //Sets the value for how much the coins earned were
         GameObject.Find("Ad Wheel/ChartBoostADs").GetComponent<RewardWheel>().coinsWon = coinsEarned;
 
         //Multiplies the coins found in this level
-        GameStateScript.AddCoinsToTotal(coinsEarned - coinTotal);
+        GameStateScript.AddCoinsToTotal(coinsEarned - levelCoins);
     }//End of function
     static void giveTreats()
     { }//End of function

@@ -64,8 +64,8 @@ public partial class StartMenuScript : MonoBehaviour
 	//new button variables
 	public GameObject secretObject;
 	private float secretTimer;
-	private bool secretBool;
-	private bool transitionBool;
+	private bool isSecretShown;
+	private bool isTransitioning;
 
 
 	void Awake()
@@ -114,7 +114,7 @@ public partial class StartMenuScript : MonoBehaviour
 	{
 		// While the level transition runs, the panels stop easing in; while the story shows,
 		// neither runs.
-		if(transitionBool)
+		if(isTransitioning)
 		{
 			LevelTransition();
 		}
@@ -200,11 +200,11 @@ public partial class StartMenuScript : MonoBehaviour
 				// First story is now done
 				if (PlayerPrefs.GetInt("FirstStory")==0)
 				{
-					String name = "Introduction Completed";
+					String eventName = "Introduction Completed";
 					Dictionary<string, object> props = new Dictionary<string, object> {
 						{ "Status", "Completed" }
 						                };
-					Mixpanel.SendEvent(name, props);
+					Mixpanel.SendEvent(eventName, props);
 					PlayerPrefs.SetInt("FirstStory",1);
 				}
 
@@ -221,13 +221,13 @@ public partial class StartMenuScript : MonoBehaviour
 
 	void NewButtonsCheck()
 	{
-		if(secretBool)
+		if(isSecretShown)
 		{
 			secretObject.SetActive(true);
 			secretTimer-=Time.deltaTime;
 			if(secretTimer<=0)
 			{
-				secretBool = false;
+				isSecretShown = false;
 				secretObject.SetActive(false);
 			}
 		}
@@ -275,7 +275,7 @@ public partial class StartMenuScript : MonoBehaviour
 	public void SecretButton()
 	{
 		secretTimer=0.4f;
-		secretBool = true;
+		isSecretShown = true;
 	}
 	public void StartButton()
 	{
@@ -289,7 +289,7 @@ public partial class StartMenuScript : MonoBehaviour
 		if (!isStory)
 		{
 			black.SetActive(false);
-			transitionBool=true;
+			isTransitioning=true;
 		}
 		else
 		{

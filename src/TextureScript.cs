@@ -69,11 +69,11 @@ public class TextureScript : MonoBehaviour {
 	private GameObject catModel;
 	private bool isLevelMap;
 	
-	Shader shaderDiffuse;
+	Shader shaderUnlit;
 	Shader shaderDiffuseTransparent;
 		
 	void Start (){
-		shaderDiffuse = Shader.Find("Unlit/Texture");
+		shaderUnlit = Shader.Find("Unlit/Texture");
 		shaderDiffuseTransparent = Shader.Find("Transparent/Diffuse");
 		// Only the hat is read here, so the first setShopKai call sees a null skin and falls to
 		// the default texture.
@@ -124,43 +124,43 @@ public class TextureScript : MonoBehaviour {
 		switch(skinEquip){
 		case "Ninja Kai":
 			catModel.GetComponent<Renderer>().material.SetTexture( "_MainTex", greyKai );
-			catModel.GetComponent<Renderer>().material.shader = shaderDiffuse;
+			catModel.GetComponent<Renderer>().material.shader = shaderUnlit;
 			break;
 		case "Groovy Kai":
 			catModel.GetComponent<Renderer>().material.SetTexture( "_MainTex", rainbowKai );
-			catModel.GetComponent<Renderer>().material.shader = shaderDiffuse;
+			catModel.GetComponent<Renderer>().material.shader = shaderUnlit;
 			break;
 		case "Skippy":
 			catModel.GetComponent<Renderer>().material.SetTexture( "_MainTex", skippyKai );
-			catModel.GetComponent<Renderer>().material.shader = shaderDiffuse;
+			catModel.GetComponent<Renderer>().material.shader = shaderUnlit;
 			break;
 		case "Tiger Kai":
 			catModel.GetComponent<Renderer>().material.SetTexture( "_MainTex", tigerKai );
-			catModel.GetComponent<Renderer>().material.shader = shaderDiffuse;
+			catModel.GetComponent<Renderer>().material.shader = shaderUnlit;
 			break;
 		case "Siamese Kai":
 			catModel.GetComponent<Renderer>().material.SetTexture( "_MainTex", siameseKai );
-			catModel.GetComponent<Renderer>().material.shader = shaderDiffuse;
+			catModel.GetComponent<Renderer>().material.shader = shaderUnlit;
 			break;
 		case "Gold Kai":
 			catModel.GetComponent<Renderer>().material.SetTexture( "_MainTex", goldKai );
-			catModel.GetComponent<Renderer>().material.shader = shaderDiffuse;
+			catModel.GetComponent<Renderer>().material.shader = shaderUnlit;
 			break;
 		case "Adventure Kai":
 			catModel.GetComponent<Renderer>().material.SetTexture( "_MainTex", cakeKai );
-			catModel.GetComponent<Renderer>().material.shader = shaderDiffuse;
+			catModel.GetComponent<Renderer>().material.shader = shaderUnlit;
 			break;
 		case "Zombie Kai":
 			catModel.GetComponent<Renderer>().material.SetTexture( "_MainTex", zombieKai );
-			catModel.GetComponent<Renderer>().material.shader = shaderDiffuse;
+			catModel.GetComponent<Renderer>().material.shader = shaderUnlit;
 			break;
 		case "Strawberry Kai":
 			catModel.GetComponent<Renderer>().material.SetTexture( "_MainTex", strawberryKai );
-			catModel.GetComponent<Renderer>().material.shader = shaderDiffuse;
+			catModel.GetComponent<Renderer>().material.shader = shaderUnlit;
 			break;
 		case "Vampire Kai":
 			catModel.GetComponent<Renderer>().material.SetTexture( "_MainTex", vampireKai );
-			catModel.GetComponent<Renderer>().material.shader = shaderDiffuse;
+			catModel.GetComponent<Renderer>().material.shader = shaderUnlit;
 			break;
 		// Only this skin uses the transparent shader; every other case sets the unlit one back.
 		case "Invisible Kai":			
@@ -169,31 +169,31 @@ public class TextureScript : MonoBehaviour {
 			break;
 		case "Polka Dot Kai":
 			catModel.GetComponent<Renderer>().material.SetTexture( "_MainTex", poptartKai );
-			catModel.GetComponent<Renderer>().material.shader = shaderDiffuse;
+			catModel.GetComponent<Renderer>().material.shader = shaderUnlit;
 			break;
 		case "Gangster Kai":
 			catModel.GetComponent<Renderer>().material.SetTexture( "_MainTex", gangsterKai );
-			catModel.GetComponent<Renderer>().material.shader = shaderDiffuse;
+			catModel.GetComponent<Renderer>().material.shader = shaderUnlit;
 			break;
 		case "Kid Kai":
 			catModel.GetComponent<Renderer>().material.SetTexture( "_MainTex", kidKai );
-			catModel.GetComponent<Renderer>().material.shader = shaderDiffuse;
+			catModel.GetComponent<Renderer>().material.shader = shaderUnlit;
 			break;
 		case "Chef Kai":
 			catModel.GetComponent<Renderer>().material.SetTexture( "_MainTex", chefKai );
-			catModel.GetComponent<Renderer>().material.shader = shaderDiffuse;
+			catModel.GetComponent<Renderer>().material.shader = shaderUnlit;
 			break;
 		case "Camo Kai":
 			catModel.GetComponent<Renderer>().material.SetTexture( "_MainTex", camoKai );
-			catModel.GetComponent<Renderer>().material.shader = shaderDiffuse;
+			catModel.GetComponent<Renderer>().material.shader = shaderUnlit;
 			break;
 		case "Space Kai":
 			catModel.GetComponent<Renderer>().material.SetTexture( "_MainTex", spaceKai );
-			catModel.GetComponent<Renderer>().material.shader = shaderDiffuse;
+			catModel.GetComponent<Renderer>().material.shader = shaderUnlit;
 			break;
 		default:
 			catModel.GetComponent<Renderer>().material.SetTexture( "_MainTex", regularKai );
-			catModel.GetComponent<Renderer>().material.shader = shaderDiffuse;
+			catModel.GetComponent<Renderer>().material.shader = shaderUnlit;
 			break;
 		}
 		
@@ -286,9 +286,9 @@ public class TextureScript : MonoBehaviour {
 	/// hat that is already hidden is skipped, which is harmless.
 	/// </summary>
 	void changeHat(GameObject hatToChangeTo){
-		foreach(GameObject hats in GameObject.FindGameObjectsWithTag("HatModel")){
-			if(hats != hatToChangeTo){
-				hats.SetActive(false);
+		foreach(GameObject hat in GameObject.FindGameObjectsWithTag("HatModel")){
+			if(hat != hatToChangeTo){
+				hat.SetActive(false);
 			}
 		}
 		hatToChangeTo.SetActive(true);
@@ -305,13 +305,13 @@ public class TextureScript : MonoBehaviour {
 		while(time < flashTime) {
 			time += Time.deltaTime;
 			catModel.GetComponent<Renderer>().material.SetTexture( "_MainTex", picnicKai );
-			catModel.GetComponent<Renderer>().material.shader = shaderDiffuse;
+			catModel.GetComponent<Renderer>().material.shader = shaderUnlit;
 			yield return null;
 		}
 		while(time > 0f) {
 			time -= Time.deltaTime;
 			catModel.GetComponent<Renderer>().material.SetTexture( "_MainTex", picnicKaiAlt );
-			catModel.GetComponent<Renderer>().material.shader = shaderDiffuse;
+			catModel.GetComponent<Renderer>().material.shader = shaderUnlit;
 			yield return null;
 		}
 		flashing = false;
@@ -331,16 +331,16 @@ public class TextureScript : MonoBehaviour {
 	void EquipCheck(){
 		for(int i = 0; i < catArray.Length; i++){
 			string currItem = catArray[i].getName();
-			string s = PlayerPrefs.GetString(currItem + "_equipped");
-			if(s == "true"){
+			string equipped = PlayerPrefs.GetString(currItem + "_equipped");
+			if(equipped == "true"){
 				catArray[i].equipItem();
 			}
 		}
 
 		for(int i = 0; i < hatArray.Length; i++){
 			string currItem = hatArray[i].getName();
-			string s = PlayerPrefs.GetString(currItem + "_equipped");
-			if(s == "true"){
+			string equipped = PlayerPrefs.GetString(currItem + "_equipped");
+			if(equipped == "true"){
 				hatArray[i].equipItem();
 			}
 		}
