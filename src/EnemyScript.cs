@@ -125,7 +125,7 @@ public class EnemyScript : MonoBehaviour, ILevelLoad {
 	/// </summary>
 	private void generateEnemies(int spawnType) {
 
-		if (spawnType == 6 || !hasSpawnedEnemy[spawnType])
+		if (spawnType == (int)HazardType.None || !hasSpawnedEnemy[spawnType])
 			return;
 
 
@@ -153,7 +153,7 @@ public class EnemyScript : MonoBehaviour, ILevelLoad {
 			float extraGap = 10;
 
 			switch(spawnType) {
-			case 0: //Seagull 
+			case (int)HazardType.Seagull:
 			{
 				// Each seagull's x spacing is about 57 to 63 units (gap 20 ± 1, times 3), offset
 				// by its index; height is 15 to 21.
@@ -166,7 +166,7 @@ public class EnemyScript : MonoBehaviour, ILevelLoad {
 				enemy.GetComponent<Rigidbody>().velocity = new Vector3( -2f, 0f, 0);
 				break;
 			}
-			case 1: //Trash
+			case (int)HazardType.Trash:
 			{
 				float newSeaGap = UnityEngine.Random.Range(trashGap-1,trashGap+1)*3;
 				enemy.transform.position = new Vector3( bottomRightX + newSeaGap + extraGap, 3f, 0);
@@ -174,7 +174,7 @@ public class EnemyScript : MonoBehaviour, ILevelLoad {
 				enemy.GetComponent<TrashScript>().resetTrash();
 				break;
 			}
-			case 2: //Dog
+			case (int)HazardType.Dog:
 			{
 				// Only one dog warning may exist at a time; if one is found, the pooled object is
 				// still reactivated without being repositioned.
@@ -198,13 +198,13 @@ public class EnemyScript : MonoBehaviour, ILevelLoad {
 
 				break;
 			}
-			case 3:
+			case (int)HazardType.Tornado:
 				enemy.transform.position = new Vector3(bottomRightX + distX * 0.1f + extraGap, 5f, 0);
 				break;
-			case 4:
+			case (int)HazardType.Yodeler:
 				enemy.transform.position = new Vector3(bottomRightX + distX * 0.1f + extraGap, -5f, 0);
 				break;
-			case 5:
+			case (int)HazardType.Aliens:
 				enemy.transform.position = new Vector3(bottomRightX + distX * 0.3f + extraGap, 5f, 0);
 				break;
 			}
@@ -246,7 +246,7 @@ public class EnemyScript : MonoBehaviour, ILevelLoad {
 						GameObject newEnemy  = (GameObject)Instantiate(enemyPrefabs[spawnIndex], new Vector3(0,0,0), Quaternion.identity);
 						newEnemy.transform.SetParent(parent.transform, false);
 						enemies[spawnIndex].Add(newEnemy);
-						if(spawnIndex == 0) {
+						if(spawnIndex == (int)HazardType.Seagull) {
 							newEnemy.transform.Rotate(0f, -90f, 0f);
 						}
 						newEnemy.SetActive (false);

@@ -261,7 +261,7 @@ public class GameMusicScript : MonoBehaviour, ILevelLoad {
 		musicFading = false;
 
 		//Uses parallel indexes of Music Theme and LevelMusic array
-		if ((int)LevelMusicTheme == 0){
+		if (LevelMusicTheme == MusicTheme.Ocean){
 			levelMusic.volume = .35f;
 		}
 		else levelMusic.volume = 1;

@@ -103,7 +103,7 @@ public class PowerupScript : MonoBehaviour, ILevelLoad {
 		}
 		
 		powerup.transform.position = new Vector3(right + randomX, randomY, 0);
-		if(spawnType == 0){
+		if(spawnType == (int)PowerUpType.UMBRELLA){
 			((Animation)powerup.GetComponent("Animation")).Play ("idle");
 		}
 		// From a distance of 1000 on, the object is filed under a random index. Index 0 is a valid
@@ -134,7 +134,7 @@ public class PowerupScript : MonoBehaviour, ILevelLoad {
 					instance.transform.SetParent(parent.transform, false);
 					powerups[powVal].Add(instance);
 					// Type 0 gets a fixed tilt and its idle animation when placed.
-					if(powVal == 0){
+					if(powVal == (int)PowerUpType.UMBRELLA){
 						instance.transform.Rotate(0, -20, -40);
 					}
 					instance.SetActive(false);
