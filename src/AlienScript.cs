@@ -27,13 +27,11 @@ public class AlienScript : MonoBehaviour {
 	/// the player uses.
 	/// </summary>
 	void OnCollisionEnter(Collision collision) {
-		GameObject thingHit = collision.gameObject;
-		checkForIntersection (thingHit);
+		checkForIntersection (collision.gameObject);
 	}
 
 	void OnTriggerEnter(Collider collision) {
-		GameObject thingHit = collision.gameObject;
-		checkForIntersection (thingHit);
+		checkForIntersection (collision.gameObject);
 	}
 
 	void checkForIntersection(GameObject thingHit) {

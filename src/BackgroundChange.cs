@@ -91,8 +91,7 @@ public class BackgroundChange : MonoBehaviour
             // wavespeed is expected to be negative here, since the wave is placed left of the
             // camera and must travel right to pass the edges checked below.
             transform.Translate(-transX, 0, 0);
-            Vector3 newPosZ = new Vector3(gameObject.transform.position.x, 0, 1.4f);
-            gameObject.transform.position = newPosZ;
+            gameObject.transform.position = new Vector3(gameObject.transform.position.x, 0, 1.4f);
             // Swaps the layers once, when the wave's x passes 15% of the view width beyond the
             // right edge, less 36 units; haschanged stops repeats.
             if (gameObject.transform.position.x > camRight + camWidth * 0.15F - 36 && !haschanged)
@@ -134,8 +133,7 @@ public class BackgroundChange : MonoBehaviour
         platformcontroller.GetComponent<PlatformScript>().ChooseWaveColor();
         foregroundcontroller.GetComponent<ForegroundScript>().ChooseColors();
         // Starts the wave 25 units left of the view so it enters from off-screen.
-        Vector3 newSpawnerPos = new Vector3(camLeft - 25, 0, 0);
-        gameObject.transform.position = newSpawnerPos;
+        gameObject.transform.position = new Vector3(camLeft - 25, 0, 0);
         gameObject.GetComponent<MeshRenderer>().enabled = true;
     }
 

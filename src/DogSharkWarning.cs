@@ -22,7 +22,6 @@ public class DogSharkWarning : MonoBehaviour {
 		
 		float screenWorldRightX = bottomRightPosition[0];
 		float screenWorldLeftX = topLeftPosition[0];
-		float topY = topLeftPosition [1];
 		float screenWorldWidth = Mathf.Abs (screenWorldRightX - screenWorldLeftX);
 
 		float moveSpeed = 36f * Time.deltaTime;

@@ -135,7 +135,6 @@ public class EnemyScript : MonoBehaviour, ILevelLoad {
 		
 		float bottomRightX = bottomRight[0];
 		float topLeftX = topLeft[0];
-		float topLeftY = topLeft[1];
 
 		float distX = Mathf.Abs (bottomRightX - topLeftX);
 

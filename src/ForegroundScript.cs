@@ -119,8 +119,7 @@ public class ForegroundScript : MonoBehaviour, ILevelLoad {
 			float tempPosX = ((GameObject)list[i]).transform.position.x;
 			float tempPosY = ((GameObject)list[i]).transform.position.y;
 			float tempPosZ = ((GameObject)list[i]).transform.position.z;
-			GameObject tempObject = (GameObject)list[i];
-			Destroy (tempObject);
+			Destroy ((GameObject)list[i]);
 			list[i] = Instantiate(sprite,new Vector3(tempPosX,tempPosY,tempPosZ), Quaternion.identity);
 			((GameObject)list[i]).transform.localScale = new Vector3(tempScale,tempScale,1);
 		}
@@ -130,11 +129,11 @@ public class ForegroundScript : MonoBehaviour, ILevelLoad {
 	}
 	
 	private void OnEnable() {
-		LevelEditor.LevelLoadEvent += new LevelEditor.EventSytem(OnLevelLoad);
+		LevelEditor.LevelLoadEvent += OnLevelLoad;
 	}
 	
 	private void OnDisable() {
-		LevelEditor.LevelLoadEvent -= new LevelEditor.EventSytem(OnLevelLoad);
+		LevelEditor.LevelLoadEvent -= OnLevelLoad;
 	}
 
 	public void StartActions(){

@@ -268,10 +268,10 @@ public class GameMusicScript : MonoBehaviour, ILevelLoad {
 	}
 
 	private void OnEnable() {
-		LevelEditor.LevelLoadEvent += new LevelEditor.EventSytem(OnLevelLoad);
+		LevelEditor.LevelLoadEvent += OnLevelLoad;
 	}
 	
 	private void OnDisable() {
-		LevelEditor.LevelLoadEvent -= new LevelEditor.EventSytem(OnLevelLoad);
+		LevelEditor.LevelLoadEvent -= OnLevelLoad;
 	}
 }

@@ -284,13 +284,10 @@ public class GameStateScript : MonoBehaviour, ILevelLoad {
 		numCoins = PlayerPrefs.GetInt ("coins");
 		furthestLevel = PlayerPrefs.GetInt ("furthestLevel");
 
-		string isTutorial = PlayerPrefs.GetString ("isTutorial");
-		string freePlayUnlocked = PlayerPrefs.GetString ("freePlayUnlocked");
 		string isMusicString = PlayerPrefs.GetString ("isMusic");
 		string isSFXString = PlayerPrefs.GetString ("isSFX");
 		string isTutPopString = PlayerPrefs.GetString ("isTutPop");
 		string isStoryString = PlayerPrefs.GetString ("isStory");
-		string hasEnteredShopString = PlayerPrefs.GetString ("hasEnteredShop");
 
 		if(isMusicString == "false")
 			isMusic = false;
@@ -371,11 +368,11 @@ public class GameStateScript : MonoBehaviour, ILevelLoad {
 	}
 	
 	private void OnEnable() {
-		LevelEditor.LevelLoadEvent += new LevelEditor.EventSytem(OnLevelLoad);
+		LevelEditor.LevelLoadEvent += OnLevelLoad;
 	}
 	
 	private void OnDisable() {
-		LevelEditor.LevelLoadEvent -= new LevelEditor.EventSytem(OnLevelLoad);
+		LevelEditor.LevelLoadEvent -= OnLevelLoad;
 	}
 
 

@@ -13,7 +13,7 @@ public class IntroSkipButtonScript : MonoBehaviour {
 		if(SMScript.IsStory) {
 			GUI.skin = SMScript.customSkin;
 			GUI.depth = 0;
-			if(GUI.Button(new Rect(SMScript.screenWidth*.03f, SMScript.screenHeight*.03f, skipButton.width*SMScript.Scale.y, skipButton.height*SMScript.Scale.y), " ", (GUIStyle)"skip")) {
+			if(GUI.Button(new Rect(SMScript.screenWidth*.03f, SMScript.screenHeight*.03f, skipButton.width*SMScript.Scale.y, skipButton.height*SMScript.Scale.y), " ", "skip")) {
 				MixPanelScript.IntroductionComplete("Skipped");
 				GameStateScript.setIsStory(false);
 				SMScript.IsStory = false;

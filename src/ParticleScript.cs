@@ -29,9 +29,9 @@ public class ParticleScript : MonoBehaviour
 
     public void WaveHit(Vector3 position)
     {
-        // The float overload of Random.Range excludes 3, and rounding gives 0 to 3. 0 and 3 each
-        // get half the weight of 1 and 2, and 3 lands on the default colour.
-        int rand = (int)Mathf.Round(Random.Range(0, 3));
+        // Random.Range with int bounds excludes 3, so rand is 0 to 2 and the default colour is not
+        // picked.
+        int rand = Random.Range(0, 3);
         Color waveColor;       
         
         // Each level band has its own palette: levels up to 1, then 2 to 3, then 4, then

@@ -36,9 +36,7 @@ public class PiggyScript : MonoBehaviour {
 		transform.Rotate(0, rotateSpeed * Time.deltaTime, 0);
 		for(int i = 0; i < numCoins; i++){
 			GameObject currCoin = (GameObject)coins[i];
-			Vector3 bottom_right;
-			bottom_right = cam.ScreenToWorldPoint(new Vector3 (cam.pixelWidth, 0));
-			float bottom = bottom_right[1];
+			float bottom = cam.ScreenToWorldPoint(new Vector3 (cam.pixelWidth, 0)).y;
 			// Coins that fall below the bottom of the screen are hidden and moved to the front of
 			// the list. The list length stays equal to numCoins, so the indices stay valid.
 			if(currCoin.transform.position.y < bottom && currCoin.activeInHierarchy ) {

@@ -696,8 +696,6 @@ public class Player : MonoBehaviour {
         GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
         GetComponent<Rigidbody>().useGravity = false;
 
-        float time = 0f;
-        Vector3 speedVector = new Vector3(6f, 0f, 0f);
         Vector3 temp = GetComponent<Rigidbody>().velocity;
 		Quaternion originalRotation = transform.rotation;
 
@@ -712,9 +710,7 @@ public class Player : MonoBehaviour {
             float scrollSpeed = .01f * GameStateScript.currentLevel + 15f;
             scrollSpeed *= 2f;
             camObject.GetComponent<Rigidbody>().velocity = new Vector3(scrollSpeed * 2f, 0f, 0f);
-            GetComponent<Rigidbody>().velocity = new Vector3(camObject.GetComponent<Rigidbody>().velocity.x,
-                                                                camObject.GetComponent<Rigidbody>().velocity.y,
-                                                                camObject.GetComponent<Rigidbody>().velocity.z);
+            GetComponent<Rigidbody>().velocity = camObject.GetComponent<Rigidbody>().velocity;
 
 			// The blink threshold uses gliderLengthMultiplier, not rocketLengthMultiplier.
 			if (rocketTimer > (3.2f * gliderLengthMultiplier))

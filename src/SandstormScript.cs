@@ -28,13 +28,11 @@ public class SandstormScript : MonoBehaviour {
 	}
 
 	void OnCollisionEnter(Collision collision) {
-		GameObject hitThing = collision.gameObject;
-		checkForIntersection (hitThing);
+		checkForIntersection (collision.gameObject);
 	}
 
 	void OnTriggerEnter(Collider collision) {
-		GameObject hitThing = collision.gameObject;
-		checkForIntersection (hitThing);
+		checkForIntersection (collision.gameObject);
 	}
 
 	/// <summary>

@@ -649,8 +649,6 @@ public class ShopScript : MonoBehaviour {
     public void ResetShopPlayerPrefs() {
         for (int i = 0; i < catArray.Length; i++) {
             string name = catArray[i].getName();
-            bool inShop = catArray[i].getInShop();
-            bool equipped = catArray[i].getEquipState();
 
             PlayerPrefs.SetString(name + "_inShop", "true");
             PlayerPrefs.SetString(name + "_equipped", "false");
@@ -663,8 +661,6 @@ public class ShopScript : MonoBehaviour {
         // Redo it for hats
         for (int i = 0; i < hatArray.Length; i++) {
             string name = hatArray[i].getName();
-            bool inShop = hatArray[i].getInShop();
-            bool equipped = hatArray[i].getEquipState();
 
             PlayerPrefs.SetString(name + "_inShop", "true");
             PlayerPrefs.SetString(name + "_equipped", "false");

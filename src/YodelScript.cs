@@ -59,7 +59,6 @@ public class YodelScript : MonoBehaviour {
 			if (transform.position.x > topLeftX) { //Only generate rocks if inside visible area
 				isRocksGenerated = true;
 				for (int i = 0; i < rocks.Length; i++) {
-					GameObject rock = rocks[i];
 					float newRockGap = Random.Range(rockGap-1,rockGap+1)*2.0f;
 					// The rock appears between 0.9 and 1.05 screen widths from the left edge, at
 					// the screen's top edge in world y.
