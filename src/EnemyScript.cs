@@ -167,8 +167,8 @@ public class EnemyScript : MonoBehaviour, ILevelLoad {
 			}
 			case (int)HazardType.Trash:
 			{
-				float newSeaGap = UnityEngine.Random.Range(trashGap-1,trashGap+1)*3;
-				enemy.transform.position = new Vector3( bottomRightX + newSeaGap + extraGap, 3f, 0);
+				float newTrashGap = UnityEngine.Random.Range(trashGap-1,trashGap+1)*3;
+				enemy.transform.position = new Vector3( bottomRightX + newTrashGap + extraGap, 3f, 0);
 				enemy.GetComponent<Collider>().enabled = true;
 				enemy.GetComponent<TrashScript>().resetTrash();
 				break;

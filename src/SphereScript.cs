@@ -4,7 +4,7 @@ using UnityEngine;
 /// Pressing O toggles this object's renderer on and off; it has no other effect.
 /// </summary>
 public class SphereScript : MonoBehaviour {
-    private bool trigger = true;
+    private bool isShown = true;
 	
 	// Update is called once per frame
 	void Update () {
@@ -12,15 +12,15 @@ public class SphereScript : MonoBehaviour {
 
         if (Input.GetKeyDown(KeyCode.O))
         {
-            if (trigger)
+            if (isShown)
             {
                 GetComponent<Renderer>().enabled = false;
-                trigger = false;
+                isShown = false;
             }
-            else if (!trigger)
+            else if (!isShown)
             {
                 GetComponent<Renderer>().enabled = true;
-                trigger = true;
+                isShown = true;
 
             }
         }
