@@ -45,8 +45,6 @@ public class PowerupScript : MonoBehaviour, ILevelLoad {
 					Vector3 top_left, bottom_right;
 					top_left = cam.ScreenToWorldPoint(new Vector3 (0, cam.pixelHeight));
 					bottom_right = cam.ScreenToWorldPoint(new Vector3 (cam.pixelWidth, 0));
-					// ScreenToWorldPoint on the bottom-right corner gives the right edge of the
-					// screen.
 					float right = bottom_right[0];
 					float left = top_left[0];
 					float bottom = bottom_right[1];
